@@ -1,0 +1,12 @@
+using System.Net.Mail;
+namespace CartMixCode
+{
+	public class EmptyPlaceholder
+	{
+		public EmptyPlaceholder()
+		{
+		}
+	}
+
+
+}

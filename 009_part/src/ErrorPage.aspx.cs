@@ -1,0 +1,31 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+public partial class ErrorPage : System.Web.UI.Page
+{
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        if (!Page.IsPostBack)
+        {
+            Literal1.Text = "IF YOU ARE TRYING TO INJECT SCRIPT CODE <br/>PLEASE DO NOT DO IT AGAIN!";
+
+            if (Request.UrlReferrer != null)
+            {
+                hdnLocation.Value = Request.UrlReferrer.ToString();
+            }
+            else
+            {
+                hdnLocation.Value = Root.GetSiteRoot();
+            }
+        }
+    }
+    protected void btnContinue_Click(object sender, EventArgs e)
+    {
+        Response.Redirect(hdnLocation.Value);
+    }
+}
