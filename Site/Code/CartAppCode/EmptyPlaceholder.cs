@@ -1,5 +1,5 @@
 using System.Net.Mail;
-namespace CartMixCode
+namespace CartAppCode
 {
 	public class EmptyPlaceholder
 	{

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="DataTablesCreator.aspx.cs" Inherits="Utility_DataTablesCreator" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="DataTablesCreator.aspx.cs" Inherits="Utility_DataTablesCreator" %>
 <!DOCTYPE html>
 <html>
 <body>

@@ -1,0 +1,4 @@
+public partial class Modules_TopMenu
+{
+    protected global::System.Web.UI.WebControls.Literal Literal1;
+}

@@ -1,0 +1,4 @@
+public partial class PageBuilderMy
+{
+    protected global::System.Web.UI.WebControls.HiddenField WysiwygEditor;
+}
