@@ -31,10 +31,10 @@ public partial class Admin_AppSettingsEdit : System.Web.UI.Page
         if (this.HiddenField1.Value == "true")
         {
 
+            AppSettingsProvider.CreateDefaultAppSettings();
+
             //refresh keepalive values
             AppSettingsProvider.GetKeepAliveSettings();
-
-            AppSettingsProvider.CreateDefaultAppSettings();
 
             Root.CleanCache();
             Response.Redirect(Request.Url.ToString());

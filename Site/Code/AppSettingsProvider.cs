@@ -201,8 +201,45 @@ public class AppSettingsProvider
         return ItemValue;
     }
 
+    /// <summary>
+    /// The settings the site needs, as name, value and description; the initial data holds the same.
+    /// </summary>
+    private static readonly string[,] DefaultAppSettings = {
+        { "KeepAliveSeconds", "10", "Seconds between keep-alive requests; 0 turns them off" },
+        { "KeepAlivePages", "http://127.0.0.1:8080/KeepAlive.aspx", "Pages requested by the keep-alive thread, separated by ;" },
+        { "LogoLink", "", "Link of the logo" },
+        { "LogoMessage", "Shop", "Text of the logo" },
+        { "CurrencySign", "$", "Currency sign shown before prices" },
+        { "CurrencyUnits", "USD", "Currency code" },
+        { "WeightUnits", "kg", "Weight units shown after weights" },
+        { "DefaultCountry", "US", "Country chosen at checkout for a new address" },
+        { "ToEmailFromWebForm", "owner@shop.test", "Address that receives the contact form" },
+        { "FromEmailAddress", "shop@shop.test", "Sender of the password mails" },
+        { "FromWebAddress", "http://127.0.0.1:8080", "Site address signed under mails" },
+        { "SmtpHost", "127.0.0.1", "Mail server" },
+        { "SmtpUserName", "", "Mail server user" },
+        { "SmtpPassword", "", "Mail server password" },
+        { "GuestCartValidHours", "24", "Hours a guest cart is kept" },
+        { "MembersCartValidHours", "720", "Hours a member cart is kept" },
+        { "UniqueVisitors", "0", "Count of new guest cookies" },
+        { "TransactionUrl", "http://127.0.0.1:8081/purchase", "Payment service address" },
+        { "VendorID", "123", "Account at the payment service" },
+        { "SecretWord", "tango", "Secret word shared with the payment service" },
+        { "DemoMode", "N", "Y sends demo orders to the payment service" },
+        { "DemoProducts", "4", "Products whose files anyone may download, separated by ;" },
+        { "DownloadedFiles", "", "Download counts as file=count;" },
+    };
+
+    /// <summary>
+    /// Replaces all settings with the defaults.
+    /// </summary>
     public static void CreateDefaultAppSettings()
     {
+        DeleteAllAppSettings();
+        for (int i = 0; i < DefaultAppSettings.GetLength(0); i++)
+        {
+            CreateAppSetting(DefaultAppSettings[i, 0], DefaultAppSettings[i, 1], DefaultAppSettings[i, 2], "");
+        }
     }
 
     public static void IncementUniqueVisitors()
@@ -238,13 +275,23 @@ public class AppSettingsProvider
 
     public static int UpdateAppSetting(string ItemName,string newItemValue)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE [AppSettings] SET ItemValue = ? WHERE (ItemName = ? )");
+        myCommand.Parameters.Add("@itemValue", OdbcType.Text).Value = newItemValue;
+        myCommand.Parameters.Add("@itemName", OdbcType.VarChar, 50).Value = ItemName;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
 
 
+    /// <summary>
+    /// The table has no category column, so ItemCategory is not stored.
+    /// </summary>
     public static int CreateAppSetting(string ItemName, string ItemValue, string ItemDescription,string ItemCategory)
     {
-        return 1; 
+        OdbcCommand myCommand = new OdbcCommand("INSERT INTO [AppSettings] ( ItemName, ItemValue, ItemDescription ) VALUES ( ?, ?, ? )");
+        myCommand.Parameters.Add("@itemName", OdbcType.VarChar, 50).Value = ItemName;
+        myCommand.Parameters.Add("@itemValue", OdbcType.Text).Value = ItemValue;
+        myCommand.Parameters.Add("@itemDescription", OdbcType.Text).Value = ItemDescription;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
 
 
@@ -257,7 +304,7 @@ public class AppSettingsProvider
 
     public static int DeleteAllAppSettings()
     {
-       return 1;
+        return DataBaseManager.Delete("DELETE * FROM [AppSettings]");
     }
    
 }

@@ -5,19 +5,29 @@ using System.Data.Odbc;
 public class CategoriesProvider
 {
     /// <summary>
-    /// These stubs perform no database change and always return 1.
+    /// Create, update and delete return the number of rows written. A new category starts
+    /// inactive, so it shows in the menu only once it is ticked active.
     /// </summary>
     public static int DeleteCategory(int CategoryID)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("DELETE FROM Categories WHERE (CategoryID = ? )");
+        myCommand.Parameters.Add("@CategoryID", OdbcType.Int).Value = CategoryID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static int CreateCategory()
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("INSERT INTO Categories ( IsActive, CategoryName ) VALUES ( ?, ? )");
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = false;
+        myCommand.Parameters.Add("@CategoryName", OdbcType.VarChar, 50).Value = "New category";
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static int UpdateCategory(int CategoryID,string CategoryName, Boolean IsActive)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE Categories SET CategoryName = ?, IsActive = ? WHERE (CategoryID = ? )");
+        myCommand.Parameters.Add("@CategoryName", OdbcType.VarChar, 50).Value = CategoryName;
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = IsActive;
+        myCommand.Parameters.Add("@CategoryID", OdbcType.Int).Value = CategoryID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static DataSet GetCategories(int CategoryID)
     {

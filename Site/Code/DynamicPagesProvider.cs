@@ -60,15 +60,23 @@ public class DynamicPagesProvider
 
     public static int UpdatePage(string PageName, string newPageHtml)
     {
-        return -1;
+        OdbcCommand cmd = new OdbcCommand("UPDATE [DynamicPages] SET PageHtml = ? WHERE PageName = ? ");
+        cmd.Parameters.Add("@PageHtml", OdbcType.Text).Value = newPageHtml;
+        cmd.Parameters.Add("@PageName", OdbcType.VarChar, 50).Value = PageName;
+        return DataBaseManager.ExecuteCommand(cmd);
     }
 
     public static int CreateDynamicPage(string PageName, string PageHtml)
     {
-        return -1;
+        OdbcCommand cmd = new OdbcCommand("INSERT INTO [DynamicPages] ( PageName, PageHtml ) VALUES ( ?, ? )");
+        cmd.Parameters.Add("@PageName", OdbcType.VarChar, 50).Value = PageName;
+        cmd.Parameters.Add("@PageHtml", OdbcType.Text).Value = PageHtml;
+        return DataBaseManager.ExecuteCommand(cmd);
     }
     public static int DeleteDynamicPage(string PageName)
     {
-        return -1;
+        OdbcCommand cmd = new OdbcCommand("DELETE FROM [DynamicPages] WHERE PageName = ? ");
+        cmd.Parameters.Add("@PageName", OdbcType.VarChar, 50).Value = PageName;
+        return DataBaseManager.ExecuteCommand(cmd);
     }
 }

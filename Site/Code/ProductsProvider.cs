@@ -135,23 +135,52 @@ public class ProductsProvider
     }
 
     /// <summary>
-    /// Create, update and delete methods do no work and always return 1.
+    /// Create, update and delete methods return the number of rows written.
     /// </summary>
     public static int DeleteProduct(int ProductID)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("DELETE FROM Products WHERE (ProductID = ? )");
+        myCommand.Parameters.Add("@ProductID", OdbcType.Int).Value = ProductID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
+    /// <summary>
+    /// Takes a deleted category off its products: their CategoryName becomes empty.
+    /// </summary>
     public static int DeleteProduct(string CategoryName)
     {
-        return 1;
+        return UpdateProduct(CategoryName, "");
     }
+    /// <summary>
+    /// The new product starts inactive, with no stock and zero prices, for the editor to fill in.
+    /// </summary>
     public static int CreateNewProduct(string strCategoryName)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("INSERT INTO Products ( CategoryName, FileToDownload, ProductName, ProductCode, ProductModel, SalePrice, OldPrice, DiscountPercent, Weight, IsActive, UnitsInStock, Description, DetailedDescription ) " +
+                                                "VALUES ( ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ? )");
+        myCommand.Parameters.Add("@CategoryName", OdbcType.VarChar, 50).Value = strCategoryName;
+        myCommand.Parameters.Add("@FileToDownload", OdbcType.Text).Value = "";
+        myCommand.Parameters.Add("@ProductName", OdbcType.VarChar, 50).Value = "New product";
+        myCommand.Parameters.Add("@ProductCode", OdbcType.VarChar, 50).Value = "";
+        myCommand.Parameters.Add("@ProductModel", OdbcType.VarChar, 50).Value = "";
+        myCommand.Parameters.Add("@SalePrice", OdbcType.Double).Value = 0.0;
+        myCommand.Parameters.Add("@OldPrice", OdbcType.Double).Value = 0.0;
+        myCommand.Parameters.Add("@DiscountPercent", OdbcType.Double).Value = 0.0;
+        myCommand.Parameters.Add("@Weight", OdbcType.Double).Value = 0.0;
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = false;
+        myCommand.Parameters.Add("@UnitsInStock", OdbcType.Int).Value = 0;
+        myCommand.Parameters.Add("@Description", OdbcType.Text).Value = "";
+        myCommand.Parameters.Add("@DetailedDescription", OdbcType.Text).Value = "";
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
+    /// <summary>
+    /// Moves every product of the old category to the new category name.
+    /// </summary>
     public static int UpdateProduct(string oldCategoryName, string newCategoryName)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE Products SET CategoryName = ? WHERE (CategoryName = ? )");
+        myCommand.Parameters.Add("@newCategoryName", OdbcType.VarChar, 50).Value = newCategoryName;
+        myCommand.Parameters.Add("@oldCategoryName", OdbcType.VarChar, 50).Value = oldCategoryName;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static int UpdateProduct(int iProductID, bool bIsActive)
     {
@@ -159,15 +188,40 @@ public class ProductsProvider
     }
     public static int UpdateProductDescription(int iProductID, string sDesc)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE Products SET Description = ? WHERE (ProductID = ? )");
+        myCommand.Parameters.Add("@Description", OdbcType.Text).Value = sDesc;
+        myCommand.Parameters.Add("@ProductID", OdbcType.Int).Value = iProductID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static int UpdateProductDetailDescription(int iProductID, string sDesc)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE Products SET DetailedDescription = ? WHERE (ProductID = ? )");
+        myCommand.Parameters.Add("@DetailedDescription", OdbcType.Text).Value = sDesc;
+        myCommand.Parameters.Add("@ProductID", OdbcType.Int).Value = iProductID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static int UpdateProduct(int ProductID, string CategoryName, string SKU, string FileToDownload, string ProductName, string ProductCode, string ProductModel, string ProdctImage, string LargeImage, double SalePrice, double OldPrice, double DiscountPercent, string Description, double Weight, bool IsActive, int UnitsInStock,string DetailedDescription)
     {
-        return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE Products SET CategoryName = ?, SKU = ?, FileToDownload = ?, ProductName = ?, ProductCode = ?, ProductModel = ?, ProductImage = ?, LargeImage = ?, " +
+                                                "SalePrice = ?, OldPrice = ?, DiscountPercent = ?, Description = ?, Weight = ?, IsActive = ?, UnitsInStock = ?, DetailedDescription = ? WHERE (ProductID = ? )");
+        myCommand.Parameters.Add("@CategoryName", OdbcType.VarChar, 50).Value = CategoryName;
+        myCommand.Parameters.Add("@SKU", OdbcType.VarChar, 50).Value = SKU;
+        myCommand.Parameters.Add("@FileToDownload", OdbcType.Text).Value = FileToDownload;
+        myCommand.Parameters.Add("@ProductName", OdbcType.VarChar, 50).Value = ProductName;
+        myCommand.Parameters.Add("@ProductCode", OdbcType.VarChar, 50).Value = ProductCode;
+        myCommand.Parameters.Add("@ProductModel", OdbcType.VarChar, 50).Value = ProductModel;
+        myCommand.Parameters.Add("@ProductImage", OdbcType.VarChar, 50).Value = ProdctImage;
+        myCommand.Parameters.Add("@LargeImage", OdbcType.VarChar, 50).Value = LargeImage;
+        myCommand.Parameters.Add("@SalePrice", OdbcType.Double).Value = SalePrice;
+        myCommand.Parameters.Add("@OldPrice", OdbcType.Double).Value = OldPrice;
+        myCommand.Parameters.Add("@DiscountPercent", OdbcType.Double).Value = DiscountPercent;
+        myCommand.Parameters.Add("@Description", OdbcType.Text).Value = Description;
+        myCommand.Parameters.Add("@Weight", OdbcType.Double).Value = Weight;
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = IsActive;
+        myCommand.Parameters.Add("@UnitsInStock", OdbcType.Int).Value = UnitsInStock;
+        myCommand.Parameters.Add("@DetailedDescription", OdbcType.Text).Value = DetailedDescription;
+        myCommand.Parameters.Add("@ProductID", OdbcType.Int).Value = ProductID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
     public static DataSet GetDownloadableProducts(Boolean IsActive)
     {

@@ -51,7 +51,12 @@ public class ShippingRatesProvider
 
     public static int InsertShippingRate(string sRateName, double dStartPrice, double dWeightPrice, bool bIsActive)
     {
-          return 1;
+        OdbcCommand myCommand = new OdbcCommand("INSERT INTO [ShippingRates] ( RateName, IsActive, StartPrice, WeightPrice ) VALUES ( ?, ?, ?, ? )");
+        myCommand.Parameters.Add("@RateName", OdbcType.VarChar, 50).Value = sRateName;
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = bIsActive;
+        myCommand.Parameters.Add("@StartPrice", OdbcType.Double).Value = dStartPrice;
+        myCommand.Parameters.Add("@WeightPrice", OdbcType.Double).Value = dWeightPrice;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
 
 
@@ -63,12 +68,20 @@ public class ShippingRatesProvider
 
     public static int DeleteShippingRate(int iShippingID)
     {
-          return 1;
+        OdbcCommand myCommand = new OdbcCommand("DELETE FROM [ShippingRates] WHERE ShippingID = ? ");
+        myCommand.Parameters.Add("@ShippingID", OdbcType.Int).Value = iShippingID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
 
     public static int UpdateShippingRate(string sRateName, double dStartPrice, double dWeightPrice, int iShippingID, bool bIsActive)
     {
-      return 1;
+        OdbcCommand myCommand = new OdbcCommand("UPDATE [ShippingRates] SET RateName = ?, StartPrice = ?, WeightPrice = ?, IsActive = ? WHERE ShippingID = ? ");
+        myCommand.Parameters.Add("@RateName", OdbcType.VarChar, 50).Value = sRateName;
+        myCommand.Parameters.Add("@StartPrice", OdbcType.Double).Value = dStartPrice;
+        myCommand.Parameters.Add("@WeightPrice", OdbcType.Double).Value = dWeightPrice;
+        myCommand.Parameters.Add("@IsActive", OdbcType.Bit).Value = bIsActive;
+        myCommand.Parameters.Add("@ShippingID", OdbcType.Int).Value = iShippingID;
+        return DataBaseManager.ExecuteCommand(myCommand);
     }
 
 }

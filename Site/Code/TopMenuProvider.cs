@@ -29,17 +29,30 @@ public class TopMenuProvider
 
     public static int DeleteMenuItem(int ItemID)
     {
-        return 1;
+        OdbcCommand cmd = new OdbcCommand("DELETE FROM Topmenu WHERE (ItemID = ? )");
+        cmd.Parameters.Add("@ItemID", OdbcType.Int).Value = ItemID;
+        return DataBaseManager.ExecuteCommand(cmd);
     }
+    /// <summary>
+    /// The new item starts inactive, with an empty link, until it is edited.
+    /// </summary>
     public static int CreateMenuItem()
     {
-        return 1;
+        OdbcCommand cmd = new OdbcCommand("INSERT INTO Topmenu ( IsActive, MenuItem, Link ) VALUES ( ?, ?, ? )");
+        cmd.Parameters.Add("@IsActive", OdbcType.Bit).Value = false;
+        cmd.Parameters.Add("@MenuItem", OdbcType.VarChar, 50).Value = "New item";
+        cmd.Parameters.Add("@Link", OdbcType.VarChar, 50).Value = "";
+        return DataBaseManager.ExecuteCommand(cmd);
     }
 
     public static int UpdateMenuItem(int ItemID, string MenuItem, string Link, bool IsActive)
     {
-        
-        return 1;
+        OdbcCommand cmd = new OdbcCommand("UPDATE Topmenu SET MenuItem = ?, Link = ?, IsActive = ? WHERE (ItemID = ? )");
+        cmd.Parameters.Add("@MenuItem", OdbcType.VarChar, 50).Value = MenuItem;
+        cmd.Parameters.Add("@Link", OdbcType.VarChar, 50).Value = Link;
+        cmd.Parameters.Add("@IsActive", OdbcType.Bit).Value = IsActive;
+        cmd.Parameters.Add("@ItemID", OdbcType.Int).Value = ItemID;
+        return DataBaseManager.ExecuteCommand(cmd);
     }
     
 }
