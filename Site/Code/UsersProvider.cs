@@ -55,6 +55,9 @@ public class UsersProvider
             cookie.Value = username;
             cookie.Expires = DateTime.Now.AddYears(1);
             HttpContext.Current.Response.Cookies.Set(cookie);
+            // Mono does not copy response cookies into Request.Cookies as IIS does, so later calls in
+            // the same request made another guest; keep the new one for the rest of the request.
+            HttpContext.Current.Request.Cookies.Set(cookie);
             AppSettingsProvider.IncementUniqueVisitors();
         }
         return username;
