@@ -23,11 +23,8 @@ start() { # name, command...
 start smtp /usr/bin/python3 "$top/stubs/smtp/sink.py" "$run/mail"
 start payment /usr/bin/python3 "$top/stubs/payment/service.py" "$PAY_PORT"
 start fastcgi fastcgi-mono-server4 /applications=/:"$top/Site/" /root="$top/Site" /socket=tcp:127.0.0.1:"$FCGI_PORT"
-# IIS finds pages and files whatever the letter case of the request: each page gets a rewrite
-# from any case to its own name, and app_data stands for App_Data.
-ln -sfn App_Data "$top/Site/app_data"
-rules=$(cd "$top/Site" && find . -name '*.aspx' -printf '%P\n' | while read -r page; do
-  printf '    rewrite "(?i)^/%s$" "/%s" break;\n' "${page//./\\.}" "$page"; done)
+# IIS does not serve App_Data or bin (Mono does): nginx keeps them out. MONO_IOMAP (above) matches
+# page and file names in any letter case, as IIS does.
 cat >"$run/nginx/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx/nginx.pid;
@@ -43,7 +40,6 @@ http {
   server {
     listen 127.0.0.1:$SITE_PORT;
     root $top/Site;
-$rules
     location ~* ^/(app_data|bin|obj)/ { return 404; }
     location = / { rewrite ^ /Default.aspx last; }
     location / {
