@@ -44,6 +44,8 @@ public partial class Downloads : System.Web.UI.Page
       Page.Response.TransmitFile("app_data/downloads/" + filename);
       // counter
       IncreaseCounter(filename);
+      // end here, or the page's own markup is sent after the file
+      Response.End();
     }
     catch
     {
