@@ -113,8 +113,8 @@ public class CheckoutTests
             var fields = Regex.Matches(pay.Html, "<input type=\"hidden\" name=\"([^\"]*)\" value=\"([^\"]*)\"").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
             Assert.Equal("N", fields["credit_card_processed"]);
             var action = Regex.Match(pay.Html, "action=\"([^\"]*)\"").Groups[1].Value;
-            Assert.Equal("/OrderComplete.aspx", action); // merchant_web_site is the site root, ""
-            var done = b.Post(Browser.Root + action, fields);
+            Assert.Equal(Browser.Root + "/OrderComplete.aspx", action);
+            var done = b.Post(action, fields);
             Assert.Contains("Pending...", done.Text);
             Assert.Equal($"{fields["order_number"]}|N", Order(id));
         }

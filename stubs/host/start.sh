@@ -21,10 +21,11 @@ start() { # name, command...
   echo $! >"$run/$name.pid"
 }
 start smtp /usr/bin/python3 "$top/stubs/smtp/sink.py" "$run/mail"
-start payment /usr/bin/python3 "$top/stubs/payment/service.py" "$PAY_PORT"
+start payment /usr/bin/python3 "$top/stubs/payment/service.py" "$PAY_PORT" "http://127.0.0.1:$SITE_PORT"
 start fastcgi fastcgi-mono-server4 /applications=/:"$top/Site/" /root="$top/Site" /socket=tcp:127.0.0.1:"$FCGI_PORT"
 # IIS does not serve App_Data or bin (Mono does): nginx keeps them out. MONO_IOMAP (above) matches
-# page and file names in any letter case, as IIS does.
+# page names in any letter case, as IIS does; for the files, app_data stands for App_Data.
+ln -sfn App_Data "$top/Site/app_data"
 cat >"$run/nginx/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx/nginx.pid;

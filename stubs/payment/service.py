@@ -1,6 +1,7 @@
 # Stand-in for the payment service that Checkout redirects to (AppSettings TransactionUrl).
 # It takes no payment: it shows the order and its total and posts back to the shop's
 # OrderComplete.aspx as unpaid (credit_card_processed=N), signed with the shared secret word.
+# Arguments: its port, and the shop's address, used when merchant_web_site is not an address.
 import hashlib, html, itertools, os, sys
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlparse, parse_qs
@@ -21,7 +22,8 @@ class Purchase(BaseHTTPRequestHandler):
             "merchant_product_id": order_id, "merchant_web_site": q.get("merchant_web_site", ""),
         }
         inputs = "".join('<input type="hidden" name="%s" value="%s" />' % (k, html.escape(v, True)) for k, v in fields.items())
-        action = html.escape(q.get("merchant_web_site", "") + "/OrderComplete.aspx", True)
+        site = q.get("merchant_web_site", "")
+        action = html.escape((site if site.startswith("http") else sys.argv[2]) + "/OrderComplete.aspx", True)
         body = ('<html><body><h1>Payment</h1><p>Order %s, total %s</p><p>This stand-in takes no payment.</p>'
                 '<form method="post" action="%s">%s<input type="submit" value="Return to the shop" /></form>'
                 '</body></html>') % (html.escape(order_id), html.escape(total), action, inputs)
