@@ -119,6 +119,8 @@ public partial class OrdersMonitor : System.Web.UI.Page
         {
             try
             {
+                // Mono's GridView.UpdateRow updates only the row in edit mode.
+                GridView1.EditIndex = iRowIndex;
                 ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = System.DateTime.Now.ToString();
                 // The sent date is written into the row's label first so the update sends the new
                 // value; true runs validation before saving.
@@ -142,6 +144,7 @@ public partial class OrdersMonitor : System.Web.UI.Page
         {
             try
             {
+                GridView1.EditIndex = iRowIndex;
                 ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = "";
 
                 GridView1.UpdateRow(iRowIndex, true);
@@ -150,6 +153,13 @@ public partial class OrdersMonitor : System.Web.UI.Page
             }
             catch { }
         }
+    }
+    protected void SqlDataSource1_Updating(object sender, SqlDataSourceCommandEventArgs e)
+    {
+        // Mono's SqlDataSource passes an empty SentDate as null, which the ODBC driver rejects;
+        // DBNull stores NULL.
+        foreach (System.Data.Common.DbParameter p in e.Command.Parameters)
+            if (p.Value == null) p.Value = DBNull.Value;
     }
     protected void GridView2_RowCommand(object sender, GridViewCommandEventArgs e)
     {
