@@ -28,8 +28,8 @@ public class AdminSiteTests
 
     static int KeepAliveCount(Page hostStatus)
     {
-        var m = Regex.Match(hostStatus.Field("TextBox2"), "LoadSuccess: (\\d+)\\s+Failed: (\\d+)");
-        Assert.True(m.Success, hostStatus.Field("TextBox2"));
+        var m = Regex.Match(hostStatus.Field(hostStatus.Name("TextBox2")), "LoadSuccess: (\\d+)\\s+Failed: (\\d+)");
+        Assert.True(m.Success, hostStatus.Field(hostStatus.Name("TextBox2")));
         return int.Parse(m.Groups[1].Value) + int.Parse(m.Groups[2].Value);
     }
 
@@ -96,16 +96,16 @@ public class AdminSiteTests
                 [Row("KeepAliveSeconds") + "$chkUpdate"] = "on", [Row("KeepAliveSeconds") + "$txtItemValue"] = "1",
                 [Row("CurrencyUnits") + "$txtItemValue"] = "EUR",
             };
-            Click(admin, page, "btnUpdate", new(edit) { [page.Name("HiddenField1")] = "" });
+            Click(admin, page, "btnUpdate", new(edit) { [page.Name("ContentPlaceHolder1$HiddenField1")] = "" });
             Assert.Equal("Shop", Db.Sql("SELECT ItemValue FROM AppSettings WHERE ItemName = 'LogoMessage'"));
-            page = Click(admin, page, "btnUpdate", new(edit) { [page.Name("HiddenField1")] = "true" });
+            page = Click(admin, page, "btnUpdate", new(edit) { [page.Name("ContentPlaceHolder1$HiddenField1")] = "true" });
             Assert.Equal("T7 Logo|1|USD", Db.Sql("SELECT group_concat(ItemValue, '|') FROM (SELECT ItemValue FROM AppSettings WHERE ItemName IN ('LogoMessage', 'KeepAliveSeconds', 'CurrencyUnits') ORDER BY ItemName DESC)"));
             Assert.Contains("value=\"T7 Logo\"", page.Html);
             int before = KeepAliveCount(admin.Get("/Admin/HostStatus.aspx"));
             Thread.Sleep(3500);
             Assert.True(KeepAliveCount(admin.Get("/Admin/HostStatus.aspx")) - before >= 2, "keep-alive every second");
 
-            page = Click(admin, page, "btnLoadDefaults", new() { [page.Name("HiddenField1")] = "true" });
+            page = Click(admin, page, "btnLoadDefaults", new() { [page.Name("ContentPlaceHolder1$HiddenField1")] = "true" });
             Assert.Equal("Shop|10", Db.Sql("SELECT group_concat(ItemValue, '|') FROM (SELECT ItemValue FROM AppSettings WHERE ItemName IN ('LogoMessage', 'KeepAliveSeconds') ORDER BY ItemName DESC)"));
             Assert.Equal("23", Db.Sql("SELECT count(*) FROM AppSettings"));
             before = KeepAliveCount(admin.Get("/Admin/HostStatus.aspx"));
@@ -116,7 +116,7 @@ public class AdminSiteTests
         {
             Db.Sql("DELETE FROM AppSettings; INSERT INTO AppSettings SELECT * FROM t7_settings; DROP TABLE t7_settings");
             // An update with no row checked reads the keep-alive values again and clears the cache.
-            Click(admin, admin.Get("/Admin/AppSettingsEdit.aspx"), "btnUpdate", new() { ["HiddenField1"] = "true" });
+            Click(admin, admin.Get("/Admin/AppSettingsEdit.aspx"), "btnUpdate", new() { ["ctl00$ContentPlaceHolder1$HiddenField1"] = "true" });
         }
     }
 
@@ -125,9 +125,9 @@ public class AdminSiteTests
     {
         var admin = Admin();
         var page = admin.Get("/Admin/HostStatus.aspx");
-        Assert.Matches("^Alive: \\d+:\\d+:\\d+ ", page.Field("TextBox2"));
-        Assert.Matches("^CacheLimit\\(Bytes\\): \\d+ +cachedItems: \\d+$", page.Field("TextBox1"));
-        Assert.Equal(@"C:\wwwhosting\demosite\utility\HostStatus.aspx", page.Field("TextBox3"));
+        Assert.Matches("^Alive: \\d+:\\d+:\\d+ ", page.Field(page.Name("TextBox2")));
+        Assert.Matches("^CacheLimit\\(Bytes\\): \\d+ +cachedItems: \\d+$", page.Field(page.Name("TextBox1")));
+        Assert.Equal(@"C:\wwwhosting\demosite\utility\HostStatus.aspx", page.Field(page.Name("TextBox3")));
         Assert.DoesNotContain("<select", page.Html);
         int before = KeepAliveCount(page);
         Thread.Sleep(10500);
@@ -140,19 +140,19 @@ public class AdminSiteTests
             $"('t7cart-member-mid', 1, 1, 1, '{Ago(30)}'), ('t7cart-member-old', 1, 1, 1, '{Ago(800)}')");
         try
         {
-            page = Click(admin, page, "Button2");
+            page = Click(admin, page, "ContentPlaceHolder1$Button2");
             Assert.Equal("t7cart-guest-new,t7cart-member-mid", Db.Sql(carts));
 
             Db.Sql("UPDATE AppSettings SET ItemValue = '1000' WHERE ItemName = 'GuestCartValidHours'");
-            page = Click(admin, page, "Button1");
-            page = Click(admin, page, "Button2");
+            page = Click(admin, page, "ContentPlaceHolder1$Button1");
+            page = Click(admin, page, "ContentPlaceHolder1$Button2");
             Assert.Contains("/ErrorPage.aspx", page.Url.ToString());
             Assert.Equal("t7cart-guest-new,t7cart-member-mid", Db.Sql(carts));
         }
         finally
         {
             Db.Sql("UPDATE AppSettings SET ItemValue = '24' WHERE ItemName = 'GuestCartValidHours'; DELETE FROM ShoppingCart WHERE Username LIKE 't7cart%'");
-            Click(admin, admin.Get("/Admin/HostStatus.aspx"), "Button1");
+            Click(admin, admin.Get("/Admin/HostStatus.aspx"), "ContentPlaceHolder1$Button1");
         }
     }
 

@@ -1,9 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="AdminSetup.aspx.cs" Inherits="AdminSetup" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title>Administrators</title></head>
-<body>
-<form id="form1" runat="server">
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="AdminSetup.aspx.cs" Inherits="AdminSetup" Title="Administrators" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <h2>Administrators</h2>
 <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="False" DataSourceID="SqlDataSource1">
 <Columns>
@@ -19,6 +15,4 @@
 <asp:TextBox ID="txtUsername" runat="server" />
 <asp:Button ID="btnAdd" runat="server" Text="Add" OnClick="btnAdd_Click" />
 <asp:Button ID="btnRemove" runat="server" Text="Remove" OnClick="btnRemove_Click" />
-</form>
-</body>
-</html>
+</asp:Content>

@@ -1,9 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="AppSettingsEdit.aspx.cs" Inherits="Admin_AppSettingsEdit" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title>Settings</title></head>
-<body>
-<form id="form1" runat="server">
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="AppSettingsEdit.aspx.cs" Inherits="Admin_AppSettingsEdit" Title="Settings" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <h2>Settings</h2>
 <script type="text/javascript">
 function confirmAction(msg) {
@@ -31,6 +27,4 @@ function confirmAction(msg) {
 </asp:GridView>
 <asp:Button ID="btnUpdate" runat="server" Text="Update checked" OnClick="btnUpdate_Click" OnClientClick="return confirmAction('Update the checked settings?');" />
 <asp:Button ID="btnLoadDefaults" runat="server" Text="Load defaults" OnClick="btnLoadDefaults_Click" OnClientClick="return confirmAction('Replace all settings with the defaults?');" />
-</form>
-</body>
-</html>
+</asp:Content>

@@ -1,9 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Default.aspx.cs" Inherits="Admin_Default" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title>Administration</title></head>
-<body>
-<form id="form1" runat="server">
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="Default.aspx.cs" Inherits="Admin_Default" Title="Administration" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <h2>Administration</h2>
 <ul>
 <li><a href="CategoriesEdit.aspx">Categories</a></li>
@@ -16,7 +12,4 @@
 <li><a href="OrdersMonitor.aspx">Orders</a></li>
 <li><a href="UsersEdit.aspx">Users</a></li>
 </ul>
-<a href="../Default.aspx">Shop</a>
-</form>
-</body>
-</html>
+</asp:Content>

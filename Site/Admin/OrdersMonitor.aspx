@@ -1,9 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="OrdersMonitor.aspx.cs" Inherits="OrdersMonitor" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title>Orders</title></head>
-<body>
-<form id="form1" runat="server">
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="OrdersMonitor.aspx.cs" Inherits="OrdersMonitor" Title="Orders" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <h2>Orders</h2>
 <asp:HiddenField ID="hdnSelectedGrid1Row" runat="server" />
 <asp:HiddenField ID="hdnOrderID" runat="server" />
@@ -102,6 +98,4 @@
 <asp:ControlParameter Name="ShippingID" ControlID="hdnShippingID" PropertyName="Value" Type="Int32" />
 </SelectParameters>
 </asp:SqlDataSource>
-</form>
-</body>
-</html>
+</asp:Content>

@@ -1,9 +1,5 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="UsersEdit.aspx.cs" Inherits="UsersEdit" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title>Users</title></head>
-<body>
-<form id="form1" runat="server">
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="UsersEdit.aspx.cs" Inherits="UsersEdit" Title="Users" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <h2>Users</h2>
 <asp:HiddenField ID="hdnUserID" runat="server" />
 <asp:HiddenField ID="hdnSelectedRowIndex" runat="server" />
@@ -47,6 +43,4 @@
 <asp:ControlParameter Name="UserID" ControlID="hdnUserID" PropertyName="Value" Type="Int32" />
 </SelectParameters>
 </asp:SqlDataSource>
-</form>
-</body>
-</html>
+</asp:Content>
