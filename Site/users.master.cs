@@ -81,7 +81,7 @@ public partial class users : System.Web.UI.MasterPage
     }
     protected void btnEditCategories_Click1(object sender, EventArgs e)
     {
-        Response.Redirect(Root.GetSiteRoot() + "/Admin/CategoriesEdit.aspx?return=" + Request.Url.ToString());
+        Response.Redirect(Root.GetSiteRoot() + "/Admin/CategoriesEdit.aspx?return=" + HttpUtility.UrlEncode(Request.Url.ToString()));
     }
     protected void TextBox55_TextChanged(object sender, EventArgs e)
     {

@@ -25,7 +25,7 @@ public class AccountTests
     {
         string name = NewName();
         var b = new Browser();
-        var done = Register(b, name, "secret1", name + "@mail.test", Browser.Root + "/ContactUs.aspx");
+        var done = Register(b, name, "secret1", name + "@mail.test", "/ContactUs.aspx");
         Assert.Contains("Complete", done.Text);
         Assert.Equal(name + "@mail.test", Db.Sql($"SELECT Email FROM Users WHERE Username = '{name}'"));
         var next = b.PostBack(done, new Dictionary<string, string> { [done.Name("ContinueButtonButton")] = "Continue" });
@@ -139,8 +139,11 @@ public class AccountTests
         var admin = new Browser();
         var adminHome = admin.SignIn();
         Assert.Contains("Edit categories", adminHome.Html);
-        var edit = admin.PostBack(adminHome, new Dictionary<string, string> { [adminHome.Name("btnEditCategories")] = "Edit categories" }, follow: false);
-        Assert.StartsWith("/Admin/CategoriesEdit.aspx?return=http", edit.Location);
+        var product = admin.Get("/ProductPage.aspx?pid=1");
+        var edit = admin.PostBack(product, new Dictionary<string, string> { [product.Name("btnEditCategories")] = "Edit categories" });
+        var back = admin.PostBack(edit, new Dictionary<string, string> { [edit.Name("btnFinish")] = "Finish" });
+        Assert.Equal(HttpStatusCode.OK, back.Status);
+        Assert.Equal(Browser.Root + "/ProductPage.aspx?pid=1", back.Url.ToString());
         var viaHidden = admin.PostBack(adminHome, new Dictionary<string, string> { [adminHome.Name("hdnLogout")] = "Logout" });
         Assert.DoesNotContain("loggeduser", viaHidden.Html);
     }

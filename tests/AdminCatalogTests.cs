@@ -51,10 +51,19 @@ public class AdminCatalogTests
         p = b.PostBack(p, new() { [p.Name("btnNew")] = "New product" });
         string id = Db.Sql("SELECT max(ProductID) FROM Products WHERE ProductName = 'New product' AND IsActive = 0");
         Assert.Contains($"href='ProductEdit.aspx?pid={id}'", p.Html);
-        p = b.PostBack(p, new() { [LastRow(p, "hdnProductId") + "CheckBox1"] = "on", [p.Name("btnDelete")] = "Delete checked" });
-        Assert.Equal("0", Db.Sql($"SELECT count(*) FROM Products WHERE ProductID = {id}"));
-        Assert.Equal("6", Db.Sql("SELECT count(*) FROM Products WHERE ProductID <= 6"));
-        Assert.DoesNotContain($"pid={id}'", p.Html);
+        string sold = NewProduct("Gone6");
+        try
+        {
+            Assert.Contains("Test6 Lamp", b.Get("/ProductsList.aspx?cat=Gone6").Text);
+            p = b.Get("/Admin/Default3.aspx");
+            string Row(string pid) => Regex.Match(p.Html, "name=\"([^\"]*[$])hdnProductId\"[^>]*value=\"" + pid + "\"").Groups[1].Value;
+            p = b.PostBack(p, new() { [Row(id) + "CheckBox1"] = "on", [Row(sold) + "CheckBox1"] = "on", [p.Name("btnDelete")] = "Delete checked" });
+            Assert.Equal("0", Db.Sql($"SELECT count(*) FROM Products WHERE ProductID IN ({id}, {sold})"));
+            Assert.Equal("6", Db.Sql("SELECT count(*) FROM Products WHERE ProductID <= 6"));
+            Assert.DoesNotContain($"pid={id}'", p.Html);
+            Assert.DoesNotContain("Test6 Lamp", b.Get("/ProductsList.aspx?cat=Gone6").Text);
+        }
+        finally { Db.Sql($"DELETE FROM Products WHERE ProductID IN ({id}, {sold})"); }
     }
 
     [Fact]
@@ -92,7 +101,7 @@ public class AdminCatalogTests
         try
         {
             var b = new Browser(); b.SignIn();
-            var p = b.Get("/PageBuilder.aspx?pagename=test6page");
+            var p = b.Get("/PageBuilder.aspx?pagename=Test6Page");
             p = b.PostBack(p, new() { [p.Name("WysiwygEditor")] = "<p>First 6</p>" });
             Assert.Contains("<p>First 6</p>", b.Get("/Default.aspx?page=Test6Page").Html);
             Assert.Contains("<p>First 6</p>", p.Text);

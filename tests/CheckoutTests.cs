@@ -180,7 +180,7 @@ public class CheckoutTests
         finally { DropUser(user); }
     }
 
-    static int Count(string counts) => int.Parse("0" + Regex.Match(counts, "manual.txt=(\\d+)").Groups[1].Value);
+    static int Count(string counts, string file = "manual.txt") => int.Parse("0" + Regex.Match(counts, Regex.Escape(file) + "=(\\d+)").Groups[1].Value);
 
     [Fact]
     public void DownloadsSendsListedFilesOnlyAndCountsThem()
@@ -195,16 +195,23 @@ public class CheckoutTests
             Assert.Contains("window.setfilename('manual.txt')", p.Html);
             Assert.DoesNotContain("propack.txt", p.Html);
 
+            string Counts() => Db.Sql("SELECT ItemValue FROM AppSettings WHERE ItemName = 'DownloadedFiles'");
+            string Bytes(string name) => File.ReadAllText(Path.Combine(Path.GetDirectoryName(Db.File), "downloads", name));
             var refused = b.PostBack(p, new Dictionary<string, string> { [p.Name("hdnFilename")] = "propack.txt" });
             Assert.Contains("window.setfilename('manual.txt')", refused.Html);
+            Assert.NotEqual(Bytes("propack.txt"), refused.Html);
+            Assert.Equal(Count(counts, "propack.txt"), Count(Counts(), "propack.txt"));
 
             var file = b.PostBack(p, new Dictionary<string, string> { [p.Name("hdnFilename")] = "manual.txt" });
-            Assert.Equal(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Db.File), "downloads/manual.txt")), file.Html);
-            Assert.Equal(Count(counts) + 1, Count(Db.Sql("SELECT ItemValue FROM AppSettings WHERE ItemName = 'DownloadedFiles'")));
+            Assert.Equal(Bytes("manual.txt"), file.Html);
+            Assert.Equal(Count(counts) + 1, Count(Counts()));
 
             Db.Sql($"INSERT INTO Orders (Username, TotalCost, TotalWeight, ShippingID, TotalShipping, OrderTotal, OrderNumber, CreditCardProcessed) VALUES ('{user}', 30, 0, 0, 0, 30, '55', 'Y')");
             Db.Sql($"INSERT INTO OrderDetails (OrderID, ProductID, Quantity) SELECT OrderID, 5, 1 FROM Orders WHERE Username = '{user}'");
-            Assert.Contains("window.setfilename('propack.txt')", b.Get("/Downloads.aspx").Html);
+            p = b.Get("/Downloads.aspx");
+            Assert.Contains("window.setfilename('propack.txt')", p.Html);
+            Assert.Equal(Bytes("propack.txt"), b.PostBack(p, new Dictionary<string, string> { [p.Name("hdnFilename")] = "propack.txt" }).Html);
+            Assert.Equal(Count(counts, "propack.txt") + 1, Count(Counts(), "propack.txt"));
         }
         finally { DropUser(user); Db.Sql($"UPDATE AppSettings SET ItemValue = '{counts}' WHERE ItemName = 'DownloadedFiles'"); }
     }

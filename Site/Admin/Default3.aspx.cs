@@ -42,6 +42,7 @@ public partial class Default3 : System.Web.UI.Page
                 ProductsProvider.DeleteProduct(ProductId);
             }
         }
+        Root.CleanCache();
         Response.Redirect(Request.Url.ToString());
     }
     
