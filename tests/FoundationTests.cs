@@ -65,8 +65,10 @@ public class FoundationTests
         var page = b.Get("/Utility/Default.aspx");
         Assert.Contains(@"C:\wwwhosting\siteuser000\utility\default.aspx", page.Text);
         Assert.Matches("before: \\d+ ; after cleaning: \\d+", page.Text);
-        // Root.GetSiteRoot() is "" here (its hidden strings are empty), so the redirect stays relative.
-        Assert.StartsWith("/", b.PostBack(page, new Dictionary<string, string> { [page.Name("Button1")] = "" }, follow: false).Location);
+        // Root.GetSiteRoot() is "" here (its hidden strings are empty), so the redirect goes to the folder, /Utility.
+        var root = b.PostBack(page, new Dictionary<string, string> { [page.Name("Button1")] = "" });
+        Assert.Equal(HttpStatusCode.OK, root.Status);
+        Assert.StartsWith(Browser.Root + "/", root.Url.ToString());
 
         b.Get("/Default.aspx?page=about");
         Db.Sql("UPDATE DynamicPages SET PageHtml = '<p>Changed about</p>' WHERE PageName = 'about'");

@@ -9,11 +9,16 @@ SITE_PORT=${SITE_PORT:-8080} FCGI_PORT=${FCGI_PORT:-9000} PAY_PORT=${PAY_PORT:-8
 mkdir -p "$run/mail" "$run/nginx"
 bash "$top/stubs/odbc/build.sh" >/dev/null
 dotnet build "$top/Site/Site.csproj" -nologo -v q >"$run/build.log" || { cat "$run/build.log"; exit 1; }
-export ODBCSYSINI=$top/stubs/odbc MONO_IOMAP=all
+# MONO_URI_DOTNETRELATIVEORABSOLUTE: Uri.TryCreate("/page", UriKind.RelativeOrAbsolute) gives a
+# relative Uri, as on .NET (Mono otherwise makes it file:///page), so site-relative ReturnUrls are local.
+export ODBCSYSINI=$top/stubs/odbc MONO_IOMAP=all MONO_URI_DOTNETRELATIVEORABSOLUTE=true
 db=$top/Site/App_Data/shop.db
 if [ ! -f "$db" ]; then
   printf '[shop]\nDriver=Jet Stand-in\nDatabase=%s\n' "$db" >"$run/odbc.ini"
-  ODBCINI=$run/odbc.ini isql -b shop <"$top/Site/App_Data/initial.sql" >"$run/initdb.log" 2>&1 || { cat "$run/initdb.log"; rm -f "$db"; exit 1; }
+  # The settings name the site (KeepAlivePages, FromWebAddress) and the payment stand-in
+  # (TransactionUrl) at the ports this start was given.
+  sed "s|127.0.0.1:8080|127.0.0.1:$SITE_PORT|g; s|127.0.0.1:8081|127.0.0.1:$PAY_PORT|g" "$top/Site/App_Data/initial.sql" |
+    ODBCINI=$run/odbc.ini isql -b shop >"$run/initdb.log" 2>&1 || { cat "$run/initdb.log"; rm -f "$db"; exit 1; }
 fi
 start() { # name, command...
   local name=$1; shift
@@ -43,6 +48,9 @@ http {
     root $top/Site;
     location ~* ^/(app_data|bin|obj)/ { return 404; }
     location = / { rewrite ^ /Default.aspx last; }
+    # A folder address without its final slash: IIS redirects on the same host and port (Mono's own
+    # redirect drops the port), then serves the folder's Default.aspx.
+    if (-d \$request_filename) { rewrite ^(.*[^/])\$ \$1/ permanent; }
     location / {
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;

@@ -1,7 +1,9 @@
 /* jetodbc.c - stand-in for the MS Access (Jet) ODBC driver: forwards every ANSI ODBC call to
  * SQLite's ODBC driver (libsqlite3odbc.so) and rewrites only the Jet SQL forms SQLite rejects:
  *   DELETE * FROM ...           ->  DELETE FROM ...
- *   CREATE TABLE column types   COUNTER -> INTEGER,  YesNo -> BIT
+ *   CREATE TABLE column types   COUNTER -> INTEGER,  YesNo -> BIT,
+ *                               Text (n), Memo, Char, VarChar, LongText -> the same + COLLATE NOCASE
+ *                               (Access compares text in any letter case; SQLite by default does not)
  * No W (Unicode) entry points are exported; the unixODBC driver manager maps W calls to ANSI. */
 #include <ctype.h>
 #include <dlfcn.h>
@@ -61,7 +63,7 @@ static char *rewrite(const char *s, size_t n, size_t *outn)
     char *b;
 
     if (word(s, n, i, "CREATE") && word(s, n, skipws(s, n, i + 6), "TABLE")) create = 1;
-    if (!(b = malloc(n + 1))) return NULL;
+    if (!(b = malloc(n * 4 + 16))) return NULL;   /* room for " COLLATE NOCASE" after each type */
     for (i = 0; i < n;) {
         char c = s[i];
         if (c == '\'' || c == '"' || c == '[' || c == '`') {          /* literal / quoted name */
@@ -83,6 +85,13 @@ static char *rewrite(const char *s, size_t n, size_t *outn)
             } else if (create && depth == 1 && expect == 2) {
                 if (word(s, n, i, "COUNTER")) rep = "INTEGER";
                 else if (word(s, n, i, "YESNO")) rep = "BIT";
+                else if (word(s, n, i, "TEXT") || word(s, n, i, "MEMO") || word(s, n, i, "CHAR") ||
+                         word(s, n, i, "VARCHAR") || word(s, n, i, "LONGTEXT")) {
+                    size_t k = skipws(s, n, j);                      /* keep the size, e.g. (50) */
+                    if (k < n && s[k] == '(') { while (k < n && s[k] != ')') k++; end = k < n ? k + 1 : n; }
+                    memcpy(b + o, s + i, end - i), o += end - i;
+                    rep = " COLLATE NOCASE";
+                }
             }
             if (create && depth == 1 && expect) expect = expect == 1 ? 2 : 0;
             if (rep) memcpy(b + o, rep, strlen(rep)), o += strlen(rep), changed = 1;
