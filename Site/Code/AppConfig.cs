@@ -22,11 +22,11 @@ public class AppConfig {
     public static void LoadSettings() {
         //Get interval
         DataSet myData = GetSettingTable("GetRestartCacheInterval");
-        PingIntervalTicks = int.Parse(myData.Tables[0].Rows[0]["ItemValue"].ToString());
+        PingIntervalTicks = int.Parse(myData.Tables[0].Rows[0]["Message"].ToString());
         if (PingIntervalTicks > 0) {
             //Get Interval URLs
             myData = GetSettingTable("GetRestartCacheURLs");
-            string URLs = myData.Tables[0].Rows[0]["ItemValue"].ToString();
+            string URLs = myData.Tables[0].Rows[0]["Message"].ToString();
             PingTargets = URLs.Split(';');
         }
     }

@@ -73,7 +73,8 @@ public class DataAccess {
             Rethrow(appexp);
         }
         finally {
-            myConnection.Close();
+            if (myConnection != null)
+                myConnection.Close();
         }
         return rowsEffected;
     }
@@ -115,7 +116,8 @@ public class DataAccess {
             Rethrow(appexp);
         }
         finally {
-            myConnection.Close();
+            if (myConnection != null)
+                myConnection.Close();
         }
         return rowsEffected;
     }

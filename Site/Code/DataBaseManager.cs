@@ -94,7 +94,7 @@ public class DataBaseManager
 
     /// <summary>
     /// The connection is closed in finally, so it is released even when an exception is rethrown.
-    /// If the connection constructor throws, conn is still null when finally runs.
+    /// If the connection constructor throws, conn is still null when finally runs and is not closed.
     /// </summary>
     public static int ExecuteCommand(OdbcCommand cmd)
     {
@@ -114,7 +114,8 @@ public class DataBaseManager
         }
         finally
         {
-            conn.Close();
+            if (conn != null)
+                conn.Close();
         }
         return nRecords;
     }
@@ -173,7 +174,8 @@ public class DataBaseManager
         }
         finally
         {
-            conn.Close();
+            if (conn != null)
+                conn.Close();
         }
         return nRecords;
     }

@@ -33,7 +33,7 @@ public class LookupCache
 
     public static DataSet LoadTableByKey(string pAppField)
     {
-        OdbcCommand myCommand = new OdbcCommand("select * from appSpecific where appField = :pAppField");
+        OdbcCommand myCommand = new OdbcCommand("select * from appSpecific where appField = ?");
         myCommand.Parameters.Add(":pAppField", OdbcType.VarChar, 50).Value = pAppField;
         return DataAccess.ExecuteQuery(myCommand);
     }

@@ -68,6 +68,11 @@ public class MailNotifier
 		{
 			ex.ToString();
 		}
+		finally
+		{
+			message.Dispose();
+			mailClient.Dispose();
+		}
 
 		return ret;
 	}
@@ -94,6 +99,11 @@ public class MailNotifier
 		catch(Exception ex)
 		{
 			ex.ToString();
+		}
+		finally
+		{
+			message.Dispose();
+			mailClient.Dispose();
 		}
 		return ret;
 	}

@@ -6,7 +6,7 @@ using System.Web.Security;
 
 /// <summary>
 /// Membership over the Users table that DatabaseTablesCreator makes. Passwords are kept as they
-/// are typed, so that PasswordRecover can mail the current one.
+/// are typed; PasswordRecover resets a forgotten one and mails the new one.
 /// </summary>
 public class OdbcMembershipProvider : MembershipProvider
 {
@@ -33,7 +33,7 @@ public class OdbcMembershipProvider : MembershipProvider
         get { return applicationName; }
         set { applicationName = value; }
     }
-    public override bool EnablePasswordReset { get { return false; } }
+    public override bool EnablePasswordReset { get { return true; } }
     public override bool EnablePasswordRetrieval { get { return true; } }
     public override int MaxInvalidPasswordAttempts { get { return 5; } }
     public override int MinRequiredNonAlphanumericCharacters { get { return 0; } }
@@ -110,6 +110,21 @@ public class OdbcMembershipProvider : MembershipProvider
         {
             return false;
         }
+        return SetPassword(username, newPassword);
+    }
+
+    public override string ResetPassword(string username, string answer)
+    {
+        string newPassword = Membership.GeneratePassword(Math.Max(MinRequiredPasswordLength, 10), MinRequiredNonAlphanumericCharacters);
+        if (!SetPassword(username, newPassword))
+        {
+            throw new MembershipPasswordException("The user is not found.");
+        }
+        return newPassword;
+    }
+
+    private bool SetPassword(string username, string newPassword)
+    {
         OdbcCommand cmd = new OdbcCommand("UPDATE Users SET Password = ?, LastPasswordChangedDate = ? WHERE (Username = ? AND ApplicationName = ? )");
         cmd.Parameters.Add("@Password", OdbcType.VarChar, 50).Value = newPassword;
         cmd.Parameters.Add("@LastPasswordChangedDate", OdbcType.DateTime).Value = DateTime.Now;
@@ -186,7 +201,6 @@ public class OdbcMembershipProvider : MembershipProvider
     public override MembershipUserCollection GetAllUsers(int pageIndex, int pageSize, out int totalRecords) { throw new NotSupportedException(); }
     public override int GetNumberOfUsersOnline() { throw new NotSupportedException(); }
     public override MembershipUser GetUser(object providerUserKey, bool userIsOnline) { throw new NotSupportedException(); }
-    public override string ResetPassword(string username, string answer) { throw new NotSupportedException(); }
     public override bool UnlockUser(string userName) { throw new NotSupportedException(); }
     public override void UpdateUser(MembershipUser user) { throw new NotSupportedException(); }
 }

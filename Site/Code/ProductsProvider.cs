@@ -23,14 +23,13 @@ public class ProductsProvider
         DataSet ds = null;
         Object productsList = null;
 
-        // Cache entries are keyed by category, so each category has its own list. The list expires
-        // 30 minutes after insertion whether or not it is read, while the IsActive flag is not
-        // part of the key, so whichever flag is requested first is what later callers get.
-        if ((productsList = HttpContext.Current.Cache.Get("Products" + category)) == null)
+        // Cache entries are keyed by category and IsActive flag, so each has its own list. The list
+        // expires 30 minutes after insertion whether or not it is read.
+        if ((productsList = HttpContext.Current.Cache.Get("Products" + category + bIsActive)) == null)
         {
             ds = ProductsProvider.GetProduct(category, bIsActive);
             // Insert data into cache
-            HttpContext.Current.Cache.Insert("Products" + category, ds, null,
+            HttpContext.Current.Cache.Insert("Products" + category + bIsActive, ds, null,
             DateTime.Now.AddMinutes(30), TimeSpan.Zero);
         }
         else

@@ -101,9 +101,9 @@ public class RecordQueries
 
     public static DataSet GetRecordsByFlag(bool saleOnly)
     {
-        OdbcCommand myCommand = new OdbcCommand("Select distinct donorItemNum from priceTable2 where asOfDate <= getDate() and expireDate >= getDate() and testOnly=:testOnly");
-        myCommand.Parameters.Add(":saleOnly", OdbcType.Bit).Value = saleOnly;
+        OdbcCommand myCommand = new OdbcCommand("Select distinct donorItemNum from priceTable2 where asOfDate <= getDate() and expireDate >= getDate() and testOnly=?");
         myCommand.Parameters.Add(":testOnly", OdbcType.Text, 50).Value = "";
+        myCommand.Parameters.Add(":saleOnly", OdbcType.Bit).Value = saleOnly;
         return DataAccess.ExecuteQuery(myCommand);
     }
 }

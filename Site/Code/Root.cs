@@ -30,4 +30,18 @@ public class Root {
         }
         return c;
     }
+    /// <summary>
+    /// True for a site-relative address or an http(s) address on this request's host, so that a
+    /// return address taken from the query, a referrer or a hidden field can't lead off the site.
+    /// </summary>
+    public static bool IsLocalUrl(string url) {
+        if (string.IsNullOrEmpty(url)) return false;
+        url = url.Trim();
+        if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\")) return false;
+        System.Uri target;
+        if (!System.Uri.TryCreate(url, System.UriKind.RelativeOrAbsolute, out target)) return false;
+        if (!target.IsAbsoluteUri) return true;
+        return (target.Scheme == System.Uri.UriSchemeHttp || target.Scheme == System.Uri.UriSchemeHttps)
+            && string.Equals(target.Host, System.Web.HttpContext.Current.Request.Url.Host, System.StringComparison.OrdinalIgnoreCase);
+    }
 }

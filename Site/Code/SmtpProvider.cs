@@ -71,6 +71,11 @@ public class SmtpProvider
         {
             string st = x.ToString();
         }
+        finally
+        {
+            objEmail.Dispose();
+            client.Dispose();
+        }
 
         return bReturn;
     }
@@ -107,6 +112,11 @@ public class SmtpProvider
         catch (Exception x)
         {
             string st = x.ToString();
+        }
+        finally
+        {
+            objEmail.Dispose();
+            client.Dispose();
         }
 
         return bReturn;

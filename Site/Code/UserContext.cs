@@ -81,7 +81,7 @@ public class UserContext
         {
             throw new Exception("Error! Wrong arguments to Command");
         }
-        string commandText = "insert into Users(userID,email,password,passwordQuestion,passwordAnswer,PIN,createdDate,lastUpdateDate,userType,donorID,linkID) values (@userID,@email,@password,@passwordQuestion,@passwordAnswer,@PIN,GETDATE(),GETDATE(),@userType,@donorID,@linkID)";
+        string commandText = "insert into Users(userID,email,password,passwordQuestion,passwordAnswer,PIN,createdDate,lastUpdateDate,userType,donorID,linkID) values (?,?,?,?,?,?,?,?,?,?,?)";
         OdbcCommand myCommand = new OdbcCommand(commandText);
         for (int count = 0; count < commandArgs.Length; count++)
         {
@@ -101,7 +101,7 @@ public class UserContext
             if (value)
             {
 
-                if (IsAdminRole && Roles.RoleExists("crownUsers") && !Roles.IsUserInRole("admin"))
+                if (!IsAdminRole && Roles.RoleExists("crownUsers") && !Roles.IsUserInRole("crownUsers"))
                 {
                     Roles.AddUserToRole(HttpContext.Current.User.Identity.Name, "crownUsers");
                 }

@@ -145,7 +145,7 @@ public class UsersProvider
         {
             if (value) //add user to Roles if not already one
             {
-                if (IsCartAdmin && Roles.RoleExists("CartAdmin") && !Roles.IsUserInRole("CartAdmin"))
+                if (!IsCartAdmin && Roles.RoleExists("CartAdmin") && !Roles.IsUserInRole("CartAdmin"))
                 {
                     Roles.AddUserToRole(HttpContext.Current.User.Identity.Name, "CartAdmin");
                 }
