@@ -32,7 +32,7 @@ public partial class AddToCart : System.Web.UI.Page
 
             string url = "";
             //check is query string was sent
-            if (Request.QueryString["ReturnUrl"] != null)
+            if (Request.QueryString["ReturnUrl"] != null && Root.IsLocalUrl(Request.QueryString["ReturnUrl"]))
             {
                 url = Request.QueryString["ReturnUrl"];
             }

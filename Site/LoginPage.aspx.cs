@@ -43,7 +43,7 @@ public partial class LoginPage : System.Web.UI.Page
                 ShoppingCartProvider.AsignCartItemsToNewUser(txtUserName.Text);
 
                 //======================
-                Response.Redirect(hdnReturnUrl.Value);
+                Response.Redirect(Root.IsLocalUrl(hdnReturnUrl.Value) ? hdnReturnUrl.Value : Root.GetSiteRoot());
             }
             else
             {

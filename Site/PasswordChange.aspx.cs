@@ -46,6 +46,6 @@ public partial class PasswordChange : System.Web.UI.Page
 
     protected void ContinuePushButton_Click(object sender, EventArgs e)
     {
-        Response.Redirect(hdnReturnUrl.Value);
+        Response.Redirect(Root.IsLocalUrl(hdnReturnUrl.Value) ? hdnReturnUrl.Value : Root.GetSiteRoot());
     }
 }//end page class

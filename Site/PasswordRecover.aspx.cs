@@ -28,22 +28,22 @@ public partial class PasswordRecover : System.Web.UI.Page
   // returns to the login page
   protected void ContinueButton_Click(object sender, EventArgs e)
   {
-    Response.Redirect(Root.GetSiteRoot() + "/LoginPage.aspx?ReturnUrl=" + hdnReturnUrl.Value);
+    Response.Redirect(Root.GetSiteRoot() + "/LoginPage.aspx?ReturnUrl=" + HttpUtility.UrlEncode(hdnReturnUrl.Value));
   }
 
-  // looks for the user name and emails it
+  // looks for the user name, resets the password and emails the new one
   protected void SubmitButton_Click(object sender, EventArgs e)
   {
     if (!Page.IsValid)
       return;
-    // if the user has entered his email, we send him his password
+    // if the user has entered his email, we send him a new password
     string sLoginName = Membership.GetUserNameByEmail(txtUserEmail.Text);
     if (!string.IsNullOrEmpty(sLoginName))
     {
       // we know the email address, we found the username
       MembershipUser mUser = Membership.GetUser(sLoginName);
       string sEmail = mUser.Email;
-      string sPassword = mUser.GetPassword();
+      string sPassword = mUser.ResetPassword();
       string sAlias = mUser.UserName;
       
       SmtpProvider.SendPassword(sEmail, sAlias, sPassword);

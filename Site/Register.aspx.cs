@@ -22,7 +22,7 @@ public class Register : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
         {
             if (Request.QueryString["ReturnUrl"] == null)
             {
-                Response.Redirect(Request.Url.ToString() + (Request.Url.Query == "" ? "?" : "&") + "ReturnUrl=" + Request.UrlReferrer);
+                Response.Redirect(Request.Url.ToString() + (Request.Url.Query == "" ? "?" : "&") + "ReturnUrl=" + HttpUtility.UrlEncode(Convert.ToString(Request.UrlReferrer)));
             }
         }
     }

@@ -36,6 +36,16 @@ public class AccountTests
         var sameEmail = Register(new Browser(), NewName(), "secret1", name + "@mail.test");
         Assert.Contains("The e-mail address that you entered is already in use.", sameEmail.Text);
         Assert.Equal("1", Db.Sql($"SELECT COUNT(*) FROM Users WHERE Email = '{name}@mail.test'"));
+
+        // Opened with no query: the referring page, with all of its own query, is where Continue goes.
+        string from = Browser.Root + "/ProductsList.aspx?cat=Books&search=Guide";
+        var c = new Browser();
+        var form = c.Get("/Register.aspx", referer: from);
+        string other = NewName();
+        var created = c.PostBack(form, new Dictionary<string, string> {
+            [form.Name("UserName")] = other, [form.Name("Password")] = "secret1", [form.Name("ConfirmPassword")] = "secret1",
+            [form.Name("Email")] = other + "@mail.test", [form.Name("StepNextButtonButton")] = "Create User" });
+        Assert.Equal(from, c.PostBack(created, new Dictionary<string, string> { [created.Name("ContinueButtonButton")] = "Continue" }, follow: false).Location);
     }
 
     [Fact]
@@ -55,6 +65,11 @@ public class AccountTests
         Assert.Contains(name, cart.Text);
         Assert.Equal("2|1|1", Db.Sql($"SELECT ProductID, Quantity, IsMember FROM ShoppingCart WHERE Username = '{name}'"));
         Assert.Equal("/", b.Get("/LoginPage.aspx", follow: false).Location);
+
+        var away = new Browser();
+        var outside = away.Get("/LoginPage.aspx?ReturnUrl=" + WebUtility.UrlEncode("http://shop.example/"));
+        Assert.Equal("/", away.PostBack(outside, new Dictionary<string, string> {
+            [outside.Name("txtUserName")] = name, [outside.Name("txtPassword")] = "secret1", [outside.Name("LoginButton")] = "Log In" }, follow: false).Location);
     }
 
     [Fact]
@@ -64,7 +79,7 @@ public class AccountTests
         var b = NewUser(name);
         Assert.Equal("/", b.Get("/PasswordChange.aspx", follow: false).Location);
         b.SignIn(name, "secret1");
-        var page = b.Get("/PasswordChange.aspx");
+        var page = b.Get("/PasswordChange.aspx", referer: "http://shop.example/");
         Dictionary<string, string> Form(Page p, string current) => new Dictionary<string, string> {
             [p.Name("CurrentPassword")] = current, [p.Name("NewPassword")] = "newpass1", [p.Name("ConfirmNewPassword")] = "newpass1",
             [p.Name("ChangePasswordPushButton")] = "Change Password" };
@@ -72,12 +87,13 @@ public class AccountTests
         Assert.Contains("Failed!", failed.Text);
         var changed = b.PostBack(failed, Form(failed, "secret1"));
         Assert.Contains("Your password has been changed!", changed.Text);
+        Assert.Equal("/", b.PostBack(changed, new Dictionary<string, string> { [changed.Name("ContinuePushButton")] = "Continue" }, follow: false).Location);
         Assert.Contains("Login failed.", new Browser().SignIn(name, "secret1").Text);
         Assert.DoesNotContain("Login failed.", new Browser().SignIn(name, "newpass1").Text);
     }
 
     [Fact]
-    public void PasswordRecoverMailsKnownAddressOnly()
+    public void PasswordRecoverMailsANewPasswordToKnownAddressOnly()
     {
         string name = NewName();
         NewUser(name);
@@ -94,7 +110,10 @@ public class AccountTests
         var mail = Mail.All().Last();
         Assert.Contains(name + "@mail.test", mail);
         Assert.Contains("Your username: " + name, mail);
-        Assert.Contains("Your password: secret1", mail);
+        string password = System.Text.RegularExpressions.Regex.Match(mail, "Your password: (\\S+)").Groups[1].Value;
+        Assert.NotEqual("secret1", password);
+        Assert.Contains("Login failed.", new Browser().SignIn(name, "secret1").Text);
+        Assert.DoesNotContain("Login failed.", new Browser().SignIn(name, password).Text);
     }
 
     [Fact]

@@ -129,7 +129,11 @@ public class AdminCatalogTests
         {
             string row = LastRow(p, "Button1");
             p = b.PostBack(p, new() { [row + "TextBox1"] = "Menu6", [row + "TextBox2"] = "ContactUs.aspx?m=6", [row + "CheckBox1"] = "on", [p.Name("btnUpdateAll")] = "Update all" });
-            Assert.Contains("<a href=/ContactUs.aspx?m=6><span class=\"topmenulinks\">Menu6</span></a>", b.Get("/Default.aspx").Html);
+            Assert.Contains("<a href=\"/ContactUs.aspx?m=6\"><span class=\"topmenulinks\">Menu6</span></a>", b.Get("/Default.aspx").Html);
+            // With no link, the item opens the page of its name, spaces and all.
+            p = b.PostBack(p, new() { [row + "TextBox1"] = "Menu 6", [row + "TextBox2"] = "", [row + "CheckBox1"] = "on", [p.Name("btnUpdateAll")] = "Update all" });
+            var link = Regex.Match(b.Get("/Default.aspx").Html, "<a href=(\"([^\"]*)\"|([^\\s>]*))[^>]*><span class=\"topmenulinks\">Menu 6<");
+            Assert.Matches("<title>\\s*menu 6\\s*</title>", b.Get(System.Net.WebUtility.HtmlDecode(link.Groups[2].Value + link.Groups[3].Value)).Html);
             p = b.PostBack(p, new() { [p.Name("Hidden1")] = "true", [row + "Button1"] = "Delete" });
             Assert.Equal("0", Db.Sql($"SELECT count(*) FROM Topmenu WHERE ItemID = {id}"));
             Assert.DoesNotContain("Menu6", b.Get("/Default.aspx").Html);

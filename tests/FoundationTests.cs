@@ -17,7 +17,7 @@ public class FoundationTests
         Assert.Contains("href='/ProductsList.aspx?cat=Books'", page.Html);
         Assert.DoesNotContain("cat=Archive", page.Html);
         Assert.Contains("Home</span></a><span class=\"topmenuspacer\"> | </span>", page.Html);
-        Assert.Contains("href=/Default.aspx?page=About", page.Html);
+        Assert.Contains("href=\"/Default.aspx?page=About\"", page.Html);
         Assert.DoesNotContain("Hidden Item", page.Html);
         Assert.Contains("Total: $0", page.Text);
     }

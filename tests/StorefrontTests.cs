@@ -75,6 +75,7 @@ public class StorefrontTests
         var back = b.Get("/AddToCart.aspx?pid=1", false, Browser.Root + "/ProductsList.aspx?cat=Books");
         Assert.Equal(Browser.Root + "/ProductsList.aspx?cat=Books", back.Location);
         Assert.Equal("/MyCart.aspx", b.Get("/AddToCart.aspx?pid=1&ReturnUrl=/MyCart.aspx", false).Location);
+        Assert.Equal("/", b.Get("/AddToCart.aspx?pid=3&ReturnUrl=http://shop.example/", false).Location);
         foreach (var id in new[] { "3", "6", "99", "x" })
             Assert.Equal("/", b.Get("/AddToCart.aspx?pid=" + id, false).Location);
         Assert.Equal("1|2|0", Db.Sql($"SELECT ProductID, Quantity, IsMember FROM ShoppingCart WHERE Username='{Guest(b)}'"));

@@ -28,9 +28,8 @@ public partial class HostStatus : System.Web.UI.Page
     }
     protected void SetControlsValues()
     {
-        // Only Hours, Minutes and Seconds are shown, so whole days drop out: 90000 seconds
-        // displays as 1:0:0.
-        TextBox2.Text = "Alive: " + TimeSpan.FromSeconds(AppSettingsProvider.iAppAlive).Hours
+        // Whole days count in the hours: 90000 seconds displays as 25:0:0.
+        TextBox2.Text = "Alive: " + (int)TimeSpan.FromSeconds(AppSettingsProvider.iAppAlive).TotalHours
             + ':' + TimeSpan.FromSeconds(AppSettingsProvider.iAppAlive).Minutes
             + ':' + TimeSpan.FromSeconds(AppSettingsProvider.iAppAlive).Seconds
             + "   LoadSuccess: " + AppSettingsProvider.iSuccess

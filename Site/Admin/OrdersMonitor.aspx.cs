@@ -117,17 +117,13 @@ public partial class OrdersMonitor : System.Web.UI.Page
         int iRowIndex = GetGrid1SelectedRowIndex();
         if (iRowIndex != -1)
         {
-            try
-            {
-                // Mono's GridView.UpdateRow updates only the row in edit mode.
-                GridView1.EditIndex = iRowIndex;
-                ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = System.DateTime.Now.ToString();
-                // The sent date is written into the row's label first so the update sends the new
-                // value; true runs validation before saving.
-                GridView1.UpdateRow(iRowIndex, true);
-                bSelectRowAgain = true;
-            }
-            catch { }
+            // Mono's GridView.UpdateRow updates only the row in edit mode.
+            GridView1.EditIndex = iRowIndex;
+            ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = System.DateTime.Now.ToString();
+            // The sent date is written into the row's label first so the update sends the new
+            // value; true runs validation before saving. A failed update reaches the error page.
+            GridView1.UpdateRow(iRowIndex, true);
+            bSelectRowAgain = true;
         }
     }
 
@@ -142,16 +138,12 @@ public partial class OrdersMonitor : System.Web.UI.Page
         int iRowIndex = GetGrid1SelectedRowIndex();
         if (iRowIndex != -1)
         {
-            try
-            {
-                GridView1.EditIndex = iRowIndex;
-                ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = "";
+            GridView1.EditIndex = iRowIndex;
+            ((Label)GridView1.Rows[iRowIndex].FindControl("lblSentDate")).Text = "";
 
-                GridView1.UpdateRow(iRowIndex, true);
+            GridView1.UpdateRow(iRowIndex, true);
 
-                bSelectRowAgain = true;
-            }
-            catch { }
+            bSelectRowAgain = true;
         }
     }
     protected void SqlDataSource1_Updating(object sender, SqlDataSourceCommandEventArgs e)

@@ -56,9 +56,10 @@ public partial class UsersEdit : System.Web.UI.Page
     }
     protected void GridView1_DataBound(Object sender, EventArgs e)
     {
-        // Any rebind, including paging or sorting, hides the details until a row is selected
-        // again.
+        // Any rebind, including paging or sorting, hides the details and forgets the selected row
+        // until a row is selected again.
         DetailsView1.Visible = false;
+        hdnSelectedRowIndex.Value = "-1";
     }
 
     protected DefaultProfile Profile

@@ -19,7 +19,7 @@ public partial class Modules_TopMenu : System.Web.UI.UserControl
 
 				if (ds.Tables[0].Rows.Count > 0)
 				{
-					Literal1.Text = "<a href=" + GetLink(ds.Tables[0].Rows[0]["Link"], ds.Tables[0].Rows[0]["MenuItem"]) + "><span class=\"topmenulinks\">" + ds.Tables[0].Rows[0]["MenuItem"].ToString() + "</span></a>";
+					Literal1.Text = "<a href=\"" + GetLink(ds.Tables[0].Rows[0]["Link"], ds.Tables[0].Rows[0]["MenuItem"]) + "\"><span class=\"topmenulinks\">" + ds.Tables[0].Rows[0]["MenuItem"].ToString() + "</span></a>";
 				}
 
 				// Every link after the first gets a " | " spacer in front, so none trails the last
@@ -27,7 +27,7 @@ public partial class Modules_TopMenu : System.Web.UI.UserControl
 				if (ds.Tables[0].Rows.Count > 1) {
 					for (i = 1; i < ds.Tables[0].Rows.Count; i++)
 					{
-						Literal1.Text += "<span class=\"topmenuspacer\"> | </span><a href=" + GetLink(ds.Tables[0].Rows[i]["Link"], ds.Tables[0].Rows[i]["MenuItem"]) + "><span class=\"topmenulinks\">" + ds.Tables[0].Rows[i]["MenuItem"].ToString() + "</span></a>";
+						Literal1.Text += "<span class=\"topmenuspacer\"> | </span><a href=\"" + GetLink(ds.Tables[0].Rows[i]["Link"], ds.Tables[0].Rows[i]["MenuItem"]) + "\"><span class=\"topmenulinks\">" + ds.Tables[0].Rows[i]["MenuItem"].ToString() + "</span></a>";
 					}
 				}
 
@@ -47,7 +47,7 @@ public partial class Modules_TopMenu : System.Web.UI.UserControl
 		// An empty link falls back to a Default.aspx page named by the menu item.
 		if (link == "")
 		{
-			link = Root.GetSiteRoot() + "/Default.aspx?page=" + name;
+			link = Root.GetSiteRoot() + "/Default.aspx?page=" + System.Web.HttpUtility.UrlEncode(name);
 		}
 		else {
 			link = Root.GetSiteRoot() + "/" + link;
