@@ -16,7 +16,7 @@ public partial class Checkout : System.Web.UI.Page
         {
             if (!Page.User.Identity.IsAuthenticated)
             {
-                Response.Redirect("loginpage.aspx?from=" + Request.Url.ToString());
+                Response.Redirect("loginpage.aspx?from=" + HttpUtility.UrlEncode(Request.Url.ToString()));
                 return;
             }
 
@@ -135,7 +135,13 @@ public partial class Checkout : System.Web.UI.Page
         string strShipZip = txtShipZip.Text;
         string strShipPhone = txtShipPhone.Text;
 
-        //total to pay and shipping info
+        //total to pay and shipping info, worked out again from the cart and the chosen shipping method
+        string[] strTotalCartAndWeight = Cart.GetTotalCartAndWeight(Cart.GetCartId(Page.User.Identity.Name));
+        hdnCartTotal.Value = double.Parse(strTotalCartAndWeight[0]).ToString("f2");
+        hdnTotalWeight.Value = double.Parse(strTotalCartAndWeight[1]).ToString();
+        hdnShipping.Value = "0.00";
+        hdnShippingID.Value = "0";
+        CalculateTotalToPay();
         double dblCartTotal = double.Parse(hdnCartTotal.Value);
         double dblTotalWeight = double.Parse(hdnTotalWeight.Value);
         int intShipID = int.Parse(hdnShippingID.Value);

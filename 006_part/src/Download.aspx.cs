@@ -60,7 +60,7 @@ public partial class Download : System.Web.UI.Page
             if (downloadatable[i] != "")
             {
                 string myfile = downloadatable[i].Trim();
-                ListBox1.Items.Add(new ListItem(sProductName + " - " + myfile + " (" , myfile));
+                ListBox1.Items.Add(new ListItem(sProductName + " - " + myfile, myfile));
             }
         }
     }

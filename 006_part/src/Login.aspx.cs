@@ -20,7 +20,7 @@ public partial class LoginPage : System.Web.UI.Page
 
             if (Request.QueryString["from"] == null && Request.UrlReferrer != null && !Request.UrlReferrer.ToString().Contains("loginpage.aspx"))
             {
-                Response.Redirect(Root.GetSiteRoot() + "?cp=loginpage&from=" + Request.UrlReferrer.ToString());
+                Response.Redirect(Root.GetSiteRoot() + "?cp=loginpage&from=" + HttpUtility.UrlEncode(Request.UrlReferrer.ToString()));
             }
 
         }
@@ -30,7 +30,7 @@ public partial class LoginPage : System.Web.UI.Page
     {
         Cart.MergeAnonymousCart(Login1.UserName);
 
-        if (Request.QueryString["from"] != null)
+        if (Request.QueryString["from"] != null && Root.IsLocalUrl(Request.QueryString["from"]))
         {
             Response.Redirect(Request.QueryString["from"].ToString());
         }

@@ -28,7 +28,7 @@ public class PasswordChange : System.Web.UI.Page, System.Web.SessionState.IRequi
 
             if (Request.QueryString["ReturnUrl"] == null && Request.UrlReferrer != null && !Request.UrlReferrer.ToString().Contains(Root.GetSiteRoot()))
             {
-                Response.Redirect(Request.Url.ToString() + "&ReturnUrl=" + Request.UrlReferrer);
+                Response.Redirect(Request.Url.ToString() + (Request.Url.Query == "" ? "?" : "&") + "ReturnUrl=" + HttpUtility.UrlEncode(Request.UrlReferrer.ToString()));
             }
             
         }

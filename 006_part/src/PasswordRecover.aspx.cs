@@ -27,7 +27,7 @@ public class PasswordRecover : System.Web.UI.Page, System.Web.SessionState.IRequ
         {
             if (Request.QueryString["ReturnUrl"] == null)
             {
-                Response.Redirect(Request.Url.ToString() + "&ReturnUrl=" + Request.UrlReferrer);
+                Response.Redirect(Request.Url.ToString() + (Request.Url.Query == "" ? "?" : "&") + "ReturnUrl=" + HttpUtility.UrlEncode(Convert.ToString(Request.UrlReferrer)));
             }
         }
 
@@ -65,7 +65,7 @@ public class PasswordRecover : System.Web.UI.Page, System.Web.SessionState.IRequ
         {
             MembershipUserCollection users = Membership.FindUsersByName(UserName);
             string UserEmailAddress = users[UserName].Email;
-            string password = users[UserName].GetPassword();
+            string password = users[UserName].ResetPassword();
             string UserNameforEmail = users[UserName].UserName;
             Tools.SendPasswordToUser(UserEmailAddress, UserNameforEmail, password);
         }

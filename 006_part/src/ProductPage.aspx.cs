@@ -167,9 +167,9 @@ public partial class ProductPage : System.Web.UI.Page
         if (Request.Url.ToString().Contains("CartPage.aspx")) {
             Response.Redirect(Request.Url.ToString());
         } else if (Request.Url.ToString().Contains("ProductsList.aspx")) {
-            Response.Redirect(Request.Url.ToString() + "&origin=Product&productid=" + hdnReturnUrl.Value);
+            Response.Redirect(Request.Url.AbsolutePath + "?productid=" + GetProductId() + "&origin=" + HttpUtility.UrlEncode(hdnReturnUrl.Value));
         } else {
-            Response.Redirect(Request.Url.ToString() + "&ProductID=" + hdnReturnUrl.Value);
+            Response.Redirect(Request.Url.AbsolutePath + "?productid=" + GetProductId() + "&origin=" + HttpUtility.UrlEncode(hdnReturnUrl.Value));
         }
 
     }
@@ -178,7 +178,7 @@ public partial class ProductPage : System.Web.UI.Page
 
     protected void btnReturn_Click(object sender, EventArgs e)
     {
-        Response.Redirect(hdnReturnUrl.Value);
+        Response.Redirect(Root.IsLocalUrl(hdnReturnUrl.Value) ? hdnReturnUrl.Value : Root.GetSiteRoot());
     }
 
 

@@ -132,7 +132,7 @@ public partial class ProductsList : System.Web.UI.Page
     #region Button Event Handlers
     protected void OnBtnEditClick(object sender, EventArgs e)
     {
-        Response.Redirect(Root.GetSiteRoot() + "/CartAddEditProductPage.aspx?productid=" + ((Button)sender).CommandArgument + "&url=" + Request.Url.ToString());
+        Response.Redirect(Root.GetSiteRoot() + "/CartAddEditProductPage.aspx?productid=" + ((Button)sender).CommandArgument + "&url=" + HttpUtility.UrlEncode(Request.Url.ToString()));
     }
 
     protected void OnBtnNewProduct(object sender, EventArgs e)
