@@ -19,7 +19,7 @@ public partial class HostStatus : System.Web.UI.Page
 
     protected void SetControlsValues()
     {
-        TextBox2.Text = "App Uptime: " + TimeSpan.FromSeconds((double)AppLogic.AppTicks).Hours + ":" + TimeSpan.FromSeconds((double)AppLogic.AppTicks).Minutes + ":" + TimeSpan.FromSeconds((double)AppLogic.AppTicks).Seconds + " Sessions:" + AppLogic.AppSessions + " Orders:" + AppLogic.AppOrders;
+        TextBox2.Text = "App Uptime: " + (int)TimeSpan.FromSeconds((double)AppLogic.AppTicks).TotalHours + ":" + TimeSpan.FromSeconds((double)AppLogic.AppTicks).Minutes + ":" + TimeSpan.FromSeconds((double)AppLogic.AppTicks).Seconds + " Sessions:" + AppLogic.AppSessions + " Orders:" + AppLogic.AppOrders;
         TextBox1.Text = "Reserved Bytes: " + Cache.EffectivePrivateBytesLimit + " Items:" + Cache.Count;
         System.Collections.IDictionaryEnumerator myEnumerator = Cache.GetEnumerator();
         while (myEnumerator.MoveNext())

@@ -85,15 +85,9 @@ public partial class OrdersMonitor : System.Web.UI.Page
         int nIndex = this.GetGrid1SelectedRowIndex();
         if (nIndex != -1)
         {
-            try
-            {
-                ((Label)this.GridView1.Rows[nIndex].FindControl("LabelDatetimeSent")).Text = DateTime.Now.ToString();
-                this.GridView1.UpdateRow(nIndex, true);
-                this.bSelectRowAgain = true;
-            }
-            catch
-            {
-            }
+            ((Label)this.GridView1.Rows[nIndex].FindControl("LabelDatetimeSent")).Text = DateTime.Now.ToString();
+            this.GridView1.UpdateRow(nIndex, true);
+            this.bSelectRowAgain = true;
         }
     }
     protected void btnUnsetSent_Click(object sender, EventArgs e)
@@ -101,15 +95,9 @@ public partial class OrdersMonitor : System.Web.UI.Page
         int nIndex = this.GetGrid1SelectedRowIndex();
         if (nIndex != -1)
         {
-            try
-            {
-                ((Label)this.GridView1.Rows[nIndex].FindControl("LabelDatetimeSent")).Text = "";
-                this.GridView1.UpdateRow(nIndex, true);
-                this.bSelectRowAgain = true;
-            }
-            catch
-            {
-            }
+            ((Label)this.GridView1.Rows[nIndex].FindControl("LabelDatetimeSent")).Text = "";
+            this.GridView1.UpdateRow(nIndex, true);
+            this.bSelectRowAgain = true;
         }
     }
     protected void GridView2_RowCommand(object sender, GridViewCommandEventArgs e)

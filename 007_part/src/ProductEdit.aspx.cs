@@ -41,7 +41,7 @@ public partial class ProductEdit : System.Web.UI.Page
 
         for (int i = 0; i < categ.Tables[0].Rows.Count; i++)
         {
-            ddlCategoryName.Items.Add(categ.Tables[0].Rows[i]["Name"].ToString());
+            ddlCategoryName.Items.Add(new ListItem(categ.Tables[0].Rows[i]["Name"].ToString(), categ.Tables[0].Rows[i]["CategoryID"].ToString()));
         }
     }
 
@@ -132,6 +132,9 @@ public partial class ProductEdit : System.Web.UI.Page
     }
     protected void btnSaveReturn_Click(object sender, EventArgs e)
     {
+        if(!Page.IsValid)
+            return;
+
         UpdateDataBaseProduct();
         DiscardAndReturn();
     }
