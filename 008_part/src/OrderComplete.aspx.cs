@@ -79,10 +79,23 @@ public partial class OrderComplete : System.Web.UI.Page
 
         hdnLocation.Value = "";
                
-        if (Request.Form.Get("refer") != null)
+        if (Request.Form.Get("refer") != null && IsLocalUrl(Request.Form.Get("refer")))
         {
             hdnLocation.Value = Request.Form.Get("refer") + "&order=";
         }
         Literal2.Text = "<div align='center'><a href='" + HttpUtility.HtmlAttributeEncode(hdnLocation.Value) + "'><img src='../graphics/view_cart.gif'></a></div>";
+    }
+
+    private bool IsLocalUrl(string url)
+    {
+        if (string.IsNullOrEmpty(url)) return false;
+        url = url.Trim();
+        if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\")) return false;
+        foreach (char c in url) if (char.IsControl(c)) return false;
+        Uri target;
+        if (!Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out target)) return false;
+        if (!target.IsAbsoluteUri) return true;
+        return (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps)
+            && string.Equals(target.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -32,7 +32,7 @@ public partial class PageBuilderMy : System.Web.UI.Page
                 else
                 {
                     if (type == "category")
-                        WysiwygEditor.Value = PageData.GetItemDetails(int.Parse(aboutValue)).Tables[0].Rows[0]["Description"].ToString();
+                        WysiwygEditor.Value = PageData.GetCategoryDetails(int.Parse(aboutValue)).Tables[0].Rows[0]["Description"].ToString();
                 }
 
             }

@@ -56,7 +56,7 @@ public partial class users : System.Web.UI.MasterPage
     protected void btnSearch_Click(object sender, EventArgs e)
     {
         if (txtSearch.Text != "")
-            this.Response.Redirect(Root.GetSiteRoot() + "/Store/default.aspx?SearchTerms=" + txtSearch.Text);
+            this.Response.Redirect(Root.GetSiteRoot() + "/Store/default.aspx?SearchTerms=" + HttpUtility.UrlEncode(txtSearch.Text));
     }
 
     protected void OnLogOut(Object sender, EventArgs e)
