@@ -44,7 +44,10 @@ public partial class Downloads : System.Web.UI.Page
       Page.Response.TransmitFile("app_data/downloads/" + filename);
       // counter
       IncreaseCounter(filename);
-      // end here, or the page's own markup is sent after the file
+      // end here, or the page's own markup is sent after the file: Response.End does not always
+      // stop the page, so the file is flushed and what the page writes after it is suppressed
+      Response.Flush();
+      Response.SuppressContent = true;
       Response.End();
     }
     catch

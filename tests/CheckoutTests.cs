@@ -202,9 +202,10 @@ public class CheckoutTests
             Assert.NotEqual(Bytes("propack.txt"), refused.Html);
             Assert.Equal(Count(counts, "propack.txt"), Count(Counts(), "propack.txt"));
 
-            var file = b.PostBack(p, new Dictionary<string, string> { [p.Name("hdnFilename")] = "manual.txt" });
-            Assert.Equal(Bytes("manual.txt"), file.Html);
-            Assert.Equal(Count(counts) + 1, Count(Counts()));
+            // Several times: the page must never add its own markup after the file.
+            for (int i = 0; i < 3; i++)
+                Assert.Equal(Bytes("manual.txt"), b.PostBack(p, new Dictionary<string, string> { [p.Name("hdnFilename")] = "manual.txt" }).Html);
+            Assert.Equal(Count(counts) + 3, Count(Counts()));
 
             Db.Sql($"INSERT INTO Orders (Username, TotalCost, TotalWeight, ShippingID, TotalShipping, OrderTotal, OrderNumber, CreditCardProcessed) VALUES ('{user}', 30, 0, 0, 0, 30, '55', 'Y')");
             Db.Sql($"INSERT INTO OrderDetails (OrderID, ProductID, Quantity) SELECT OrderID, 5, 1 FROM Orders WHERE Username = '{user}'");

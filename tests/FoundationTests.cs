@@ -45,6 +45,8 @@ public class FoundationTests
         string from = Browser.Root + "/ProductsList.aspx?cat=Books";
         var referred = b.Get("/ErrorPage.aspx", referer: from);
         Assert.Equal(from, b.PostBack(referred, new Dictionary<string, string> { [referred.Name("btnContinue")] = "Continue" }, follow: false).Location);
+        var outside = b.Get("/ErrorPage.aspx", referer: "http://shop.example/");
+        Assert.Equal("/", b.PostBack(outside, new Dictionary<string, string> { [outside.Name("btnContinue")] = "Continue" }, follow: false).Location);
     }
 
     [Fact]
