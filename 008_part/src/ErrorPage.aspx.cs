@@ -26,6 +26,6 @@ public partial class ErrorPage : System.Web.UI.Page
     }
     protected void btnContinue_Click(object sender, EventArgs e)
     {
-        Response.Redirect(hdnLocation.Value);
+        Response.Redirect(Root.IsLocalUrl(hdnLocation.Value) ? hdnLocation.Value : Root.GetSiteRoot());
     }
 }
