@@ -85,6 +85,8 @@ public partial class Download : System.Web.UI.Page
         {
             this.Page.Response.TransmitFile("~/Files/" + this.ListBox1.SelectedValue);
             IncreaseCounter(ListBox1.SelectedValue);
+            // end here, or the page's own markup is sent after the file
+            Response.End();
         }
         catch
         {
