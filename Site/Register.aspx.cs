@@ -29,22 +29,10 @@ public class Register : System.Web.UI.Page, System.Web.SessionState.IRequiresSes
 
     protected void OnContinue(object sender, EventArgs e)
     {
-        if (Request.QueryString["ReturnUrl"] != null && IsLocalUrl(Request.QueryString["ReturnUrl"]))
+        if (Request.QueryString["ReturnUrl"] != null && Root.IsLocalUrl(Request.QueryString["ReturnUrl"]))
         {
             Response.Redirect(Request.QueryString["ReturnUrl"]);
         }
-    }
-
-    private bool IsLocalUrl(string url)
-    {
-        if (string.IsNullOrEmpty(url)) return false;
-        url = url.Trim();
-        if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\")) return false;
-        Uri target;
-        if (!Uri.TryCreate(url, UriKind.RelativeOrAbsolute, out target)) return false;
-        if (!target.IsAbsoluteUri) return true;
-        return (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps)
-            && string.Equals(target.Host, Request.Url.Host, StringComparison.OrdinalIgnoreCase);
     }
     #endregion
 }
