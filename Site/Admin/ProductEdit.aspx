@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="_termek.aspx.cs" Inherits="ProductEdit" Title="Edit product" %>
+<%@ Page Language="C#" MasterPageFile="~/users.master" AutoEventWireup="true" CodeBehind="ProductEdit.aspx.cs" Inherits="ProductEdit" Title="Edit product" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <table>
 <tr id="trID" runat="server"><td>ID</td><td><asp:Label ID="lblProductID" runat="server" /></td></tr>
