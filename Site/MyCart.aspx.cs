@@ -63,15 +63,13 @@ public partial class MyCart : System.Web.UI.Page
         double dSalePrice = double.Parse(oSalePrice.ToString());
         int iQuantity = int.Parse(oQuantity.ToString());
         double dRowTotal = dSalePrice * iQuantity;
-        string txtRowTotal = AppSettingsProvider.CurrencySign + dRowTotal.ToString("n2");
-        return txtRowTotal;
+        return AppSettingsProvider.CurrencySign + dRowTotal.ToString("n2");
     }
     protected string GetRowWeight(object oWeight, object oQuantity)
     {
         double dWeight = double.Parse(oWeight.ToString());
         int iQuantity = int.Parse(oQuantity.ToString());
         double dRowWeight = dWeight * iQuantity;
-        string txtRowWeight = dRowWeight.ToString() + AppSettingsProvider.WeightUnits;
-        return txtRowWeight;
+        return dRowWeight.ToString() + AppSettingsProvider.WeightUnits;
     }
 }

@@ -11,7 +11,6 @@ public partial class ProductsList : System.Web.UI.Page
         if (!Page.IsPostBack)
         {
             string cat = GetCategoryName();
-            string search = GetSearchString();
             if (cat != "")
             {
                 lblCategory.Text = Server.HtmlEncode(cat);

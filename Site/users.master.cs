@@ -96,8 +96,7 @@ public partial class users : System.Web.UI.MasterPage
     }
     protected void bgColorChanged(object sender, EventArgs e)
     {
-        DataSet ds = DynamicPagesProvider.GetPages("back_color");
-        int rowCount = ds.Tables[0].Rows.Count;
+        DynamicPagesProvider.GetPages("back_color");
 
         Root.CleanCache();
 
@@ -117,8 +116,6 @@ public partial class users : System.Web.UI.MasterPage
     }
     protected string GetCurrentPage()
     {
-        string url = Page.Request.Url.ToString();
-
-        return url;
+        return Page.Request.Url.ToString();
     }
 }

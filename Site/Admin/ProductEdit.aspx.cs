@@ -69,7 +69,6 @@ public class ProductEdit : Page, System.Web.SessionState.IRequiresSessionState
 
             if (base.Request.QueryString["pid"] != null)
             {
-                string productId = base.Request.QueryString["pid"].ToString();
                 // The pid value must be an integer; anything else makes int.Parse throw.
                 DataSet ds = ProductsProvider.GetProduct(int.Parse(base.Request.QueryString["pid"].ToString()));
                 // Controls are filled only when the id matches exactly one row; otherwise the form
@@ -145,7 +144,6 @@ public class ProductEdit : Page, System.Web.SessionState.IRequiresSessionState
         DataSet ds = ProductsProvider.GetProduct(int.Parse(this.lblProductID.Text.ToString()));
         if (ds.Tables[0].Rows.Count == 1)
         {
-            DataRow dr = ds.Tables[0].Rows[0];
             // The stored stock becomes the shown stock plus the added units, e.g. 12 in stock and
             // 5 added saves 17. Both boxes must hold whole numbers; the page validators are relied
             // on to guarantee that before this runs.

@@ -37,8 +37,6 @@ public class AppSettingsProvider
         GetKeepAliveSettings();
         trBack = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundThread));
         trBack.Start();
-
-        bool y = trBack.IsAlive;
     }
 
     public static void BackgroundThread()
@@ -66,7 +64,7 @@ public class AppSettingsProvider
                 if (keepalive[i] != "")
                 {
                     System.Net.WebClient client = new System.Net.WebClient();
-                    byte[] data = client.DownloadData(keepalive[i]);
+                    client.DownloadData(keepalive[i]);
                     iSuccess++;
                 }
             } catch (Exception e) {

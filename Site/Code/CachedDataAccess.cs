@@ -51,8 +51,7 @@ public class CachedDataAccess
 	
 	public static int ValidateInput(string param_settings_id, double param_sortOrder, double param_secUserGroup, bool param_Active)
 	{
-		int intReturn = 1;
-		return intReturn;
+		return 1;
 	}
 	
 	#endregion
@@ -61,14 +60,12 @@ public class CachedDataAccess
 	
 	public static int GetStatusCode(string param_settings_id)
 	{
-		int intReturn = 1;
-		return intReturn;
+		return 1;
 	}
 	
 	public static int GetStatusCodeByValue(int param_settings_record)
 	{
-		int intReturn = 1;
-		return intReturn;
+		return 1;
 	}
 	#endregion
 	
@@ -76,8 +73,7 @@ public class CachedDataAccess
 	
 	public static int EvaluateRate(string param_settings_id, double param_sortOrder, double param_secUserGroup, int param_settings_record, bool param_Active)
 	{
-		int intReturn = 1;
-		return intReturn;
+		return 1;
 	}
 	
 	#endregion

@@ -15,8 +15,8 @@ public class LookupCache
             DataTable myDSTable = LoadTableByKey(pParam).Tables[0];
             if (myDSTable.Rows.Count == 1)
             {
-                retValue = myDSTable.Rows[0]["appValue"].ToString();;
-                HttpContext.Current.Cache.Insert(myDSTable.Rows[0]["appField"].ToString(), myDSTable.Rows[0]["appValue"].ToString());;
+                retValue = myDSTable.Rows[0]["appValue"].ToString();
+                HttpContext.Current.Cache.Insert(myDSTable.Rows[0]["appField"].ToString(), myDSTable.Rows[0]["appValue"].ToString());
             }
         }
         else

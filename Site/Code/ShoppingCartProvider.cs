@@ -150,9 +150,7 @@ public class ShoppingCartProvider
                                              " WHERE Username = ? ");
 
         cmd.Parameters.Add("@Username", OdbcType.VarChar, 50).Value = user;
-        DataSet cart = DataBaseManager.SelectCommand(cmd);
-
-        return cart;
+        return DataBaseManager.SelectCommand(cmd);
     }
 
     public static DataSet GetShoppingCart()

@@ -67,9 +67,8 @@ public class SmtpProvider
 
             bReturn = true;
         }
-        catch (Exception x)
+        catch (Exception)
         {
-            string st = x.ToString();
         }
         finally
         {
@@ -109,9 +108,8 @@ public class SmtpProvider
 
             bReturn = true;
         }
-        catch (Exception x)
+        catch (Exception)
         {
-            string st = x.ToString();
         }
         finally
         {

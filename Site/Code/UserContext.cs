@@ -23,11 +23,10 @@ public class UserContext
     public static string GetOrCreateVisitorId()
     {
         string userName = "";
-        object c = null;
-        c = HttpContext.Current.Request.Cookies["cytatroUser"];
-        if (c != null)
+        HttpCookie visitorCookie = HttpContext.Current.Request.Cookies["cytatroUser"];
+        if (visitorCookie != null)
         {
-            userName = HttpContext.Current.Request.Cookies["cytatroUser"].Value;
+            userName = visitorCookie.Value;
             if (!IsVisitorId(userName))
             {
                 userName = "";

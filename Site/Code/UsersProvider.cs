@@ -39,12 +39,10 @@ public class UsersProvider
     {
         string username = "";
 
-        object cook = null;
         HttpCookie myCookie = HttpContext.Current.Request.Cookies["ObnodexShopCart"];
-        cook = myCookie;
-        if (cook != null)
+        if (myCookie != null)
         {
-            username = ((HttpCookie)cook).Value;
+            username = myCookie.Value;
         }
         // Only values that pass the format check are kept, so a cookie cannot make a guest act
         // under any other username.
@@ -171,12 +169,10 @@ public class UsersProvider
             if (IsCartAdmin)
             {
                 string editMode = null;
-                object ck = null;
                 HttpCookie myCookie = HttpContext.Current.Request.Cookies.Get("CartEditing");
-                ck = myCookie;
-                if (ck != null)
+                if (myCookie != null)
                 {
-                    editMode = ((HttpCookie)ck).Value;
+                    editMode = myCookie.Value;
 
                     if (editMode == "true")
                     {
