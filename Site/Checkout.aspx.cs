@@ -63,9 +63,9 @@ public partial class Checkout : System.Web.UI.Page
                 {
                     string sShipMethod = dt.Rows[i]["RateName"].ToString();
                     string sShipMethodID = dt.Rows[i]["ShippingID"].ToString();
-                    double sTartPrice = (double)dt.Rows[i]["StartPrice"];
-                    double sWeightPrice = (double)dt.Rows[i]["WeightPrice"];
-                    double TotalToPay = sTartPrice + sWeightPrice * TotalWeight;
+                    double dStartPrice = (double)dt.Rows[i]["StartPrice"];
+                    double dWeightPrice = (double)dt.Rows[i]["WeightPrice"];
+                    double TotalToPay = dStartPrice + dWeightPrice * TotalWeight;
                     string sTotalToPay = TotalToPay.ToString("n2");
                     string sAuxDdlText = sShipMethod + "  ( " + AppSettingsProvider.CurrencySign + sTotalToPay + " )";
                     ddlShipMethod.Items.Add(new ListItem(sAuxDdlText, sShipMethodID + ";" + sTotalToPay));
@@ -82,7 +82,7 @@ public partial class Checkout : System.Web.UI.Page
 
     protected void CalculateTotalToPay()
     {
-        double sShipTotalToPay = 0;
+        double dShipTotalToPay = 0;
         double dCartTotal = double.Parse(hdnCartTotal.Value);
         double dTotalWeight = double.Parse(hdnTotalWeight.Value);
         if (ddlShipMethod.SelectedValue != "")
@@ -91,10 +91,10 @@ public partial class Checkout : System.Web.UI.Page
             string[] rowData = ddlVal.Split(';');
             int iddlShipID = int.Parse(rowData[0]);//ids come as 1;295.00 : shippingid;totalpay
             hdnShippingID.Value = iddlShipID.ToString();
-            sShipTotalToPay = double.Parse(rowData[1]);
-            hdnShipping.Value = sShipTotalToPay.ToString("n2");
+            dShipTotalToPay = double.Parse(rowData[1]);
+            hdnShipping.Value = dShipTotalToPay.ToString("n2");
         }
-        double dTotal = dCartTotal + sShipTotalToPay;
+        double dTotal = dCartTotal + dShipTotalToPay;
         string sTotal = dTotal.ToString("n2");
         hdnTotalToPay.Value = sTotal;
      

@@ -31,10 +31,10 @@ public partial class OrderComplete : System.Web.UI.Page
         if (key == null) { key = ""; }
 		string merchantProduct = Request.Form.Get("merchant_product_id");
 
-        string twoCheckupOrderNumber = orderNumber;
+        string twoCheckoutOrderNumber = orderNumber;
 		if (AppSettingsProvider.ReadFromDbOrCache("DemoMode") == "Y")
 		{
-			twoCheckupOrderNumber = "1";
+			twoCheckoutOrderNumber = "1";
 			orderNumber = "DEMO_" + orderNumber;
 		}
 		
@@ -46,7 +46,7 @@ public partial class OrderComplete : System.Web.UI.Page
 		}
 		catch {}
 
-		string hashString = secretWord + sid + twoCheckupOrderNumber + total ;
+		string hashString = secretWord + sid + twoCheckoutOrderNumber + total ;
         string newKey = FormsAuthentication.HashPasswordForStoringInConfigFile(hashString, "md5");
 
 		bool keyOk = false; 

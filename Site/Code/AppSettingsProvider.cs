@@ -32,7 +32,7 @@ public class AppSettingsProvider
             keepalive = GetAppSetting("KeepAlivePages").Tables[0].Rows[0]["ItemValue"].ToString().Split(';');
         }
     }
-    public static void StartBackThread(HttpApplication x)
+    public static void StartBackThread(HttpApplication app)
     {
         GetKeepAliveSettings();
         trBack = new System.Threading.Thread(new System.Threading.ThreadStart(BackgroundThread));

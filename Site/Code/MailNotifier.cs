@@ -38,7 +38,7 @@ public class MailNotifier
 	public static bool SendAccountEmail(string email_to, string username, string password)
 	{
 		MailNotifier send = new MailNotifier(email_to, username, password);
-		return send.sendPassword1();
+		return send.SendPasswordMessage();
 	}
 
 	private bool SendEmail()
@@ -77,7 +77,7 @@ public class MailNotifier
 		return ret;
 	}
 
-	private bool sendPassword1()
+	private bool SendPasswordMessage()
 	{
 		System.Net.Mail.SmtpClient mailClient = new System.Net.Mail.SmtpClient();
 		System.Net.Mail.MailMessage message = new System.Net.Mail.MailMessage();

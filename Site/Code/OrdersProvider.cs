@@ -52,13 +52,13 @@ public class OrdersProvider
         // the ? marks.
         queryCommand.Parameters.Add("@Username", OdbcType.VarChar, 50).Value = Username;
         queryCommand.Parameters.Add("@CheckOutDate", OdbcType.DateTime).Value = CheckOutDate;
-        DataSet OrderID = DataBaseManager.SelectCommand(queryCommand);
+        DataSet orders = DataBaseManager.SelectCommand(queryCommand);
         int iOrderID = 0;
         // Zero is returned both when no order matches and when several orders share this user and
         // checkout time.
-        if (OrderID.Tables[0].Rows.Count == 1)
+        if (orders.Tables[0].Rows.Count == 1)
         {
-            iOrderID = int.Parse(OrderID.Tables[0].Rows[0]["OrderID"].ToString());
+            iOrderID = int.Parse(orders.Tables[0].Rows[0]["OrderID"].ToString());
         }
         return iOrderID;
     }

@@ -3,9 +3,9 @@ using App.Data.Strings;
 public class Root {
     public static void CleanCache() {
         try {
-            System.Collections.IDictionaryEnumerator a = System.Web.HttpContext.Current.Cache.GetEnumerator();
-            while (a.MoveNext()) {
-                System.Web.HttpContext.Current.Cache.Remove(a.Key.ToString());
+            System.Collections.IDictionaryEnumerator entries = System.Web.HttpContext.Current.Cache.GetEnumerator();
+            while (entries.MoveNext()) {
+                System.Web.HttpContext.Current.Cache.Remove(entries.Key.ToString());
             }
         } catch {
         }
@@ -23,12 +23,12 @@ public class Root {
         } else {
             b = string.Intern(StringDecoder.DecodeString("", 2055321852));
         }
-        string c = b + System.Web.HttpContext.Current.Request.ServerVariables[string.Intern(StringDecoder.DecodeString("", 1768710917))] + a + System.Web.HttpContext.Current.Request.ApplicationPath;
-        int d = c.Length - 1;
-        if (d >= 0 && c[d] == '/') {
-            c = c.Remove(d);
+        string siteRoot = b + System.Web.HttpContext.Current.Request.ServerVariables[string.Intern(StringDecoder.DecodeString("", 1768710917))] + a + System.Web.HttpContext.Current.Request.ApplicationPath;
+        int last = siteRoot.Length - 1;
+        if (last >= 0 && siteRoot[last] == '/') {
+            siteRoot = siteRoot.Remove(last);
         }
-        return c;
+        return siteRoot;
     }
     /// <summary>
     /// True for a site-relative address or an http(s) address on this request's host, so that a
