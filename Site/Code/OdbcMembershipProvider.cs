@@ -115,7 +115,12 @@ public class OdbcMembershipProvider : MembershipProvider
 
     public override string ResetPassword(string username, string answer)
     {
-        string newPassword = Membership.GeneratePassword(Math.Max(MinRequiredPasswordLength, 10), MinRequiredNonAlphanumericCharacters);
+        string newPassword;
+        do
+        {
+            newPassword = Membership.GeneratePassword(Math.Max(MinRequiredPasswordLength, 10), MinRequiredNonAlphanumericCharacters);
+        }
+        while (newPassword.Contains("<") || newPassword.Contains("&#"));
         if (!SetPassword(username, newPassword))
         {
             throw new MembershipPasswordException("The user is not found.");
